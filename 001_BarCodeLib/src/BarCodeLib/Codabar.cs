@@ -1,0 +1,132 @@
+namespace BraraTia.BarCode
+{
+	internal class Codabar  : BarCodeSpec
+	{
+		private static   CharDef[] _chardef_codabar=
+		{
+			new CharDef(0,0),
+			new CharDef(0,0),
+			new CharDef(0,0),
+			new CharDef(0,0),
+			new CharDef(0,0),
+			new CharDef('0',_BCMCAB(1, 1)),
+			new CharDef('1',_BCMCAB(2, 1)),
+			new CharDef('2',_BCMCAB(1, 2)),
+			new CharDef('3',_BCMCAB(8, 4)),
+			new CharDef('4',_BCMCAB(4, 1)),
+			new CharDef('5',_BCMCAB(8, 1)),
+			new CharDef('6',_BCMCAB(1, 4)),
+			new CharDef('7',_BCMCAB(2, 4)),
+			new CharDef('8',_BCMCAB(4, 4)),
+			new CharDef('9',_BCMCAB(8, 2)),
+			new CharDef('a',_BCMCAB(4, 3)),
+			new CharDef('b',_BCMCAB(1, 6)),
+			new CharDef('c',_BCMCAB(1, 3)),
+			new CharDef('d',_BCMCAB(2, 3)),
+			new CharDef('-',_BCMCAB(2, 2)),
+			new CharDef('$',_BCMCAB(4, 2)),
+			new CharDef(':',_BCMCAB(11, 0)),
+			new CharDef('/',_BCMCAB(13, 0)),
+			new CharDef('.',_BCMCAB(14, 0)),
+			new CharDef('+',_BCMCAB(7, 0)),
+			new CharDef('t',_BCMCAB(4, 3)),
+			new CharDef('n',_BCMCAB(1, 6)),
+			new CharDef('*',_BCMCAB(1, 3)),
+			new CharDef('e',_BCMCAB(2, 3))
+		};
+
+
+		public Codabar()
+		{
+			bdType=BarCodeType.CODABAR;
+			bdTypeName="Codabar";
+			bdStyle=0;
+			bdLongBars=0;
+			bdCharBitNum=7;
+			bdCharNum=24;
+			bdTextLen=0;
+			bdCentralCharInd=0;    
+			bdBarExtNum=2;
+			bdBarExt=new byte[]{1,3,0,0}; 
+			bdSpaceExtNum=2;
+			bdSpaceExt=new byte[]{1,3,0,0}; 
+			bdInterCharExt=2;
+			bdLeftMargin=10;
+			bdTopMargin=1;
+			bdRightMargin=10;
+			bdBottomMargin=1;
+			bdCentralMargin=0;
+			bdCharset=new CharDef[][]
+				{
+					_chardef_codabar,
+					null,
+					null,
+				};
+			bdCharsetSel=null;
+			bdStyle2=0;
+			bdTextLen2=0;
+			bdCharset2=null;
+			bdCharsetSel2=null;
+		}
+		private static uint _BCMCAB(uint a,uint b)
+		{
+			return (((a&0x1)<<1))|0x1|(((b&0x1)<<3))|
+				(((a&0x2)<<4))|0x10|(((b&0x2)<<6))|
+				(((a&0x4)<<7))|BCS_3CHARSETS|(((b&0x4)<<9))|
+				(((a&0x8)<<10))|BCS_2STARTCHARS;
+		}
+		public override CharDef CalcCharDef(CharDef[][] aaABC, byte[] aCharsetSel, char[] text, int ind)
+		{
+
+			
+			if ((ind < 0)||(ind >= text.Length))
+			{
+				return null;
+			}
+
+			char ch=text[ind] ;
+			if (ch >= '0' && ch <= '9')
+			{
+				return aaABC[0][ch-'0'+5];
+			}
+  
+ 			if (ch >= 'A' && ch <= 'D')
+			{
+				ch=(char)(ch-'A'+'a');
+			}
+			switch (ch)
+			{
+				case 'T':
+				case 't':
+					ch='a';
+					break;
+				case 'N':
+				case 'n':
+					ch='b';
+					break;
+				case '*':
+					ch='c';
+					break;
+				case 'E':
+				case 'e':
+					ch='d';
+					break;
+			}
+			
+			if (ch >= 'a' && ch <= 'd')
+			{
+				return aaABC[0][ch-'a'+15];
+			}   
+			for (int i=19;i<=24;i++)
+			{
+				if (aaABC[0][i]._BCGETCHARCODE() == ch)
+				{
+					return  aaABC[0][i];
+				}
+			}
+  
+			return null;
+		}
+
+	}
+}

@@ -1,0 +1,57 @@
+namespace BraraTia.BarCode
+{
+	/// <summary>
+	/// EAN-13 + 5
+	/// </summary>
+	internal class EAN13_5  : BarCodeSpec
+	{
+		public EAN13_5()
+		{
+			bdType=BarCodeType.EAN13_5;
+			bdTypeName="EAN-13 + 5";
+			bdStyle=3902;
+			bdLongBars=7;
+			bdCharBitNum=7;
+			bdCharNum=10;
+			bdTextLen=13;
+			bdCentralCharInd=7;
+			bdBarExtNum=1;
+			bdBarExt=new byte[]{1,0,0,0}; 
+			bdSpaceExtNum=1;
+			bdSpaceExt=new byte[]{1,0,0,0}; 
+			bdInterCharExt=0;
+			bdLeftMargin=11;
+			bdTopMargin=1;
+			bdRightMargin=5;
+			bdBottomMargin=1;
+			bdCentralMargin=8;
+			bdCharset=new CharDef[][]
+				{
+					EANUPC._chardef_eana,
+						EANUPC._chardef_eanb,
+						EANUPC._chardef_eanc
+				};
+			bdCharsetSel=EANUPC._ean_sel;
+			bdStyle2=206;
+			bdTextLen2=5;
+			bdCharset2=new CharDef[][] { EANUPC._chardef_add2a,EANUPC._chardef_add2b,null };
+			bdCharsetSel2=EANUPC._add5_sel;
+		}
+		public override CharDef CalcCharDef(CharDef[][] aaABC,byte[] aCharsetSel,char[] text,int ind)
+		{
+			return EANUPC.s_CalcCharDef(aaABC,aCharsetSel,text,ind);
+		}
+		public override CharDef CalcCharDef2(CharDef[][] aaABC,byte[] aCharsetSel,char[] text,int ind)
+		{
+			return EANUPC.s_CalcAdd5CharDef(aaABC,aCharsetSel,text,ind);
+		}
+
+		public override char CalcCheckChar(char[] acText, int cc)
+		{
+
+			return EANUPC.s_CalcCheckChar(acText, cc);
+		}
+
+       
+	}
+}

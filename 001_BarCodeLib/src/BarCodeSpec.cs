@@ -1,0 +1,180 @@
+using System;
+namespace BraraTia.BarCode
+{
+	
+	abstract class BarCodeSpec
+	{
+		public const byte BCLB_CENTRALCHAR = 0x4;
+		public const byte BCLB_FIRSTCHAR = 0x8;
+		public const byte BCLB_LASTCHAR = 0x10;
+		public const byte BCLB_STARTCHAR = 0x1;
+		public const byte BCLB_STOPCHAR = 0x2;
+		public const uint BCS_1WIDTH2HEIGHTS = 0x10000;
+		public const uint BCS_1WIDTHxHEIGHTS = 0x10000;
+		public const uint BCS_2BARHEIGHTS = 0x800;
+		public const uint BCS_2CHARSETS = 0x80;
+		public const uint BCS_2CHECKCHARS = 0x4000;
+		public const uint BCS_2STARTCHARS = 0x1000;
+		public const uint BCS_3CHARSETS = 0x100;
+		public const uint BCS_CASESENSITIVE = 0x8000;
+		public const uint BCS_CENTRALCHAR = 0x20;
+		public const uint BCS_CHECKCHAR = 0x200;
+		public const uint BCS_CONTINUOUS = 0x2;
+		public const uint BCS_FIXEDLENGTH = 0x4;
+		public const uint BCS_HIDECHECKCHAR = 0x2000;
+		public const uint BCS_INTERLEAVED = 0x1;
+		public const uint BCS_NOCAPTION = 0x20000;
+		public const uint BCS_PATCHED = 0x400;
+		public const uint BCS_SEPCHAR = 0x40;
+		public const uint BCS_STARTCHAR = 0x8;
+		public const uint BCS_STOPCHAR = 0x10;
+		
+		
+		internal byte[] bdBarExt;
+		internal  byte bdBarExtNum;
+		internal byte bdBottomMargin;
+		internal byte bdCentralCharInd;
+		internal byte bdCentralMargin;
+		internal  byte bdCharBitNum;
+		internal short bdCharNum;
+		internal CharDef[][] bdCharset;
+		internal CharDef[][] bdCharset2;
+		internal byte[] bdCharsetSel;
+		internal byte[] bdCharsetSel2;
+		internal  byte bdInterCharExt;
+		internal byte bdLeftMargin;
+		internal byte bdLongBars;
+		internal byte bdRightMargin;
+		internal byte[] bdSpaceExt;
+		internal  byte bdSpaceExtNum;
+		internal uint bdStyle;
+		internal uint bdStyle2;
+		internal short bdTextLen;
+		internal short bdTextLen2;
+		internal byte bdTopMargin;
+		internal BarCodeType bdType;
+		internal  string bdTypeName;
+		
+		public abstract  CharDef CalcCharDef(CharDef[][] aaABC, byte[] aCharsetSel, char[] text, int ind);
+		
+		protected BarCodeSpec()
+		{
+		}
+		
+		public virtual  char Calc2ndCheckChar(char[] acText, int cc)
+		{
+			return '\x0000';
+		}
+		
+		public virtual  CharDef CalcCharDef2(CharDef[][] aaABC, byte[] aCharsetSel, char[] text, int ind)
+		{
+			return null;
+		}
+		
+		public virtual  char CalcCheckChar(char[] acText, int cc)
+		{
+			return '\x0000';
+		}
+		
+		public virtual  char[] ValidateData(char[] data, int cc)
+		{
+			int xCC = bdTextLen;
+			char[] ret = null;
+			if (data == null || cc <= 0)
+				return null;
+			for (int i = 0; i < cc; i++)
+			{
+				int j = 0;
+				while (j < bdCharNum)
+				{
+					if ((data[i] & 0x80) != 0)
+					{
+						char code = (char) (data[i] & 65407);
+						if (code < bdCharNum)
+							break;
+						return null;
+					}
+
+                    if ((bdStyle & BarCodeSpec.BCS_CASESENSITIVE) != 0)
+                    {
+                        if (data[i] == ((char)((int)bdCharset[0][5 + j]._BCGETCHARCODE())))
+                            break;
+                    }
+                    else
+                    {
+                        if (char.ToUpper(data[i]) == char.ToUpper((char)bdCharset[0][5 + j]._BCGETCHARCODE()))
+                            break;
+                    }
+					j++;
+				}
+				if (j >= bdCharNum)
+					return null;
+			}
+			if ((bdStyle & 0x4) != 0)
+			{
+				if ((bdStyle & BarCodeSpec.BCS_CHECKCHAR) != 0)
+				{
+					if (cc != (xCC - 1) && (cc != xCC))
+						return null;
+					char ch = CalcCheckChar(data, xCC - 1);
+					if ((cc == xCC && ch != data[bdTextLen - 1]))
+						return null;
+					ret = new char[xCC];
+					int j_6_ = 0;
+					while (j_6_ < ret.Length - 1)
+					{
+						ret[j_6_] = data[j_6_];
+						j_6_++;
+					}
+					ret[j_6_] = ch;
+				}
+				else
+				{
+					if (cc != xCC)
+						return null;
+					ret = new char[cc];
+					for (int i_0_ = 0; i_0_ < ret.Length; i_0_++)
+						ret[i_0_] = data[i_0_];
+				}
+			}
+			else if ((bdStyle & 0x1) != 0)
+			{
+				if ((bdStyle & BarCodeSpec.BCS_CHECKCHAR) != 0)
+				{
+					char ch = CalcCheckChar(data, (cc % 2 == 0?cc - 1:cc));
+					if ((cc % 2 == 0) && (ch != data[cc - 1]))
+						return null;
+					int i_1_ = (cc % 2 == 0?cc:cc + 1);
+					ret = new char[i_1_];
+					for (int i_2_ = 0; i_2_ < cc; i_2_++)
+						ret[i_2_] = data[i_2_];
+					ret[i_1_ - 1] = ch;
+				}
+				else
+				{
+					if (cc % 2 != 0)
+						return null;
+					ret = new char[cc];
+					for (int i_3_ = 0; i_3_ < ret.Length; i_3_++)
+						ret[i_3_] = data[i_3_];
+				}
+			}
+			else
+			{
+				int dwCCC = cc;
+				if ((bdStyle & BarCodeSpec.BCS_CHECKCHAR) != 0)
+					dwCCC++;
+				if ((bdStyle & BarCodeSpec.BCS_2CHECKCHARS) != 0)
+					dwCCC++;
+				ret = new char[dwCCC];
+				for (int i_4_ = 0; i_4_ < cc; i_4_++)
+					ret[i_4_] = data[i_4_];
+				if ((bdStyle & BarCodeSpec.BCS_CHECKCHAR) != 0)
+					ret[cc] = CalcCheckChar(data, cc);
+				if ((bdStyle & BarCodeSpec.BCS_2CHECKCHARS) != 0)
+					ret[cc + 1] = Calc2ndCheckChar(data, cc);
+			}
+			return ret;
+		}
+	}
+}

@@ -1,0 +1,52 @@
+namespace BraraTia.BarCode
+{
+    internal class EAN8_5: BarCodeSpec
+    {
+        public EAN8_5()
+        {
+            bdType = BarCodeType.EAN8_5;
+            bdTypeName = "EAN-8 + 5";
+            bdStyle = 0xEBE;
+            bdLongBars = 7;
+            bdCharBitNum = 7;
+            bdCharNum = 10;
+            bdTextLen = 8;
+            bdCentralCharInd = 4;
+            bdBarExtNum = 1;
+            bdBarExt = new byte[] {1, 0, 0, 0};
+            bdSpaceExtNum = 1;
+            bdSpaceExt = new byte[] {1, 0, 0, 0};
+            bdInterCharExt = 0;
+            bdLeftMargin = 7;
+            bdTopMargin = 1;
+            bdRightMargin = 5;
+            bdBottomMargin = 1;
+            bdCentralMargin = 8;
+            bdCharset = new CharDef[][] {
+                EANUPC._chardef_eana, EANUPC._chardef_eanc, null};
+            bdCharsetSel = null;
+            bdStyle2 = 0xCE;
+            bdTextLen2 = 5;
+            bdCharset2 = new CharDef[][] {
+                EANUPC._chardef_add2a, EANUPC._chardef_add2b, null};
+            bdCharsetSel2 = EANUPC._add5_sel;
+        }
+
+        public override CharDef
+        CalcCharDef(CharDef[][] aaABC, byte[] aCharsetSel, char[] text, int ind)
+        {
+            return EAN8.s_CalcCharDef(aaABC, aCharsetSel, text, ind);
+        }
+
+        public override CharDef CalcCharDef2(CharDef[][] aaABC,
+            byte[] aCharsetSel, char[] text, int ind)
+        {
+            return EANUPC.s_CalcAdd5CharDef(aaABC, aCharsetSel, text, ind);
+        }
+
+        public override char CalcCheckChar(char[] acText, int cc)
+        {
+            return EAN8.s_CalcCheckChar(acText, cc);
+        }
+    }
+}
