@@ -1260,7 +1260,7 @@ namespace BraraTia.BarCode
 				if (!_pixelAligned) flags |= BarCodeDrawFlags.NotPixelAligned;
 
 				// draw background only if the data is invalid
-				if ((_bDataInvalid || _bAddOnDataInvalid) && _invalidDataAction == InvalidDataAction.DrawBackgroundOnly)
+				if ((_bDataInvalid || _bAddOnDataInvalid) && _invalidDataAction == InvalidDataAction.DisplayNone)
 				{
 					return flags | BarCodeDrawFlags.DrawBackgroundOnly;
 				}

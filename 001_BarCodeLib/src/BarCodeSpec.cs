@@ -61,6 +61,17 @@ namespace BraraTia.BarCode
 		{
 		}
 		
+		// A char of 3-bit stripes from its element widths, leftmost first as decimal digits:
+		// the last element is stripe 0, and bars and spaces alternate from a leftmost bar.
+		protected static CharDef _BCMWIDTHS(int code, uint widths)
+		{
+			int n = widths.ToString().Length;
+			uint stripes = 0;
+			for (int i = 0; i < n; i++, widths /= 10)
+				stripes |= (((widths % 10 - 1) << 1) | (uint) (n - i) % 2) << (i * 3);
+			return new CharDef(code | 0x80, stripes);
+		}
+		
 		public virtual  char Calc2ndCheckChar(char[] acText, int cc)
 		{
 			return '\x0000';

@@ -32,7 +32,7 @@ namespace BraraTia.BarCode
 		{
 			get
 			{
-				if ((clearArea>BarCodeClearArea.Central)||(clearArea<BarCodeClearArea.Left))
+				if ((clearArea>BarCodeClearArea.Middle)||(clearArea<BarCodeClearArea.Left))
 				{
 					throw new IndexOutOfRangeException();
 				}
@@ -40,7 +40,7 @@ namespace BraraTia.BarCode
 			}
 			set
 			{
-				if ((clearArea>BarCodeClearArea.Central)||(clearArea<BarCodeClearArea.Left))
+				if ((clearArea>BarCodeClearArea.Middle)||(clearArea<BarCodeClearArea.Left))
 				{
 					throw new IndexOutOfRangeException();
 				}

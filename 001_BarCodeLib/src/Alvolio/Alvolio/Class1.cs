@@ -53,7 +53,34 @@ namespace BraraTia.BarCode
         LongBar = 0x10,
         LowerBar = 0x20,
         HigherBar = 0x40,
-        AddOnBar = 0x8
+        AddOnBar = 0x8,
+        MaybeLongBar = 0x1,
+        MaybeLongBarForAddOn = 0x2,
+        Normal = 0x4
+    }
+    // The BCS_* bits of BarCodeSpec.bdStyle/bdStyle2 that BarEnumerator tests
+    [Flags]
+    internal enum BarCodeStyles : uint
+    {
+        CharInterleaving = 0x1,
+        FixedLengthNotInclSC = 0x2,
+        HasStartChar = 0x8,
+        HasEndChar = 0x10,
+        MiddleChar = 0x20,
+        AltStartStop = 0x40,
+        HasAddOn = 0x400,
+        InitialLongBars = 0x800,
+        DoubleStartChar = 0x1000,
+        PostScript = 0x10000
+    }
+    // The special chars a spec's CalcCharDef turns into table row -ind-1
+    internal enum BarCodeCharsets
+    {
+        Start1 = -1,
+        Middle = -2,
+        Stop = -3,
+        WideWhiteSeparator = -4,
+        Start = -5
     }
     [Flags]
     public enum BarCodeCharacteristics :uint

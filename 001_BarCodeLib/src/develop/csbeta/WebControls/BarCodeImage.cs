@@ -558,7 +558,7 @@ namespace BraraTia.BarCode
         [
             Description("Specifies the position of the add-on barcode caption."),
             Category("Appearance"),
-            DefaultValue(BarCodeTextPosition.Top)
+            DefaultValue(BarCodeTextPosition.Above)
         ]
         public BarCodeTextPosition/*<%/catDoc=<doc><desc>/%>*/ AddOnTextPosition/*<%/catDoc=</desc><remarks/><value/><seealso/></doc>/%>*/
         {
@@ -610,7 +610,7 @@ namespace BraraTia.BarCode
         [
             Description("Specifies the barcode type/symbology."),
             Category("BarCode"),
-            DefaultValue(BarCodeType.Code128a),
+            DefaultValue(BarCodeType.CODE128A),
             RefreshProperties(RefreshProperties.All)
         ]
         public BarCodeType/*<%/catDoc=<doc><desc>/%>*/ BarCodeType/*<%/catDoc=</desc><remarks/><value/><seealso/></doc>/%>*/
@@ -821,7 +821,7 @@ namespace BraraTia.BarCode
         [
             Description("Specifies the action to take when the barcode data is invalid."),
             Category("Action"),
-            DefaultValue(InvalidDataAction.Substitute)
+            DefaultValue(InvalidDataAction.DisplayDefaultBarCode)
         ]
         public InvalidDataAction/*<%/catDoc=<doc><desc>/%>*/ InvalidDataAction/*<%/catDoc=</desc><remarks/><value/><seealso/></doc>/%>*/
         {
@@ -856,7 +856,7 @@ namespace BraraTia.BarCode
         [
             Description("Specifies the orientation of the barcode image."),
             Category("Appearance"),
-            DefaultValue(BarCodeOrientation.Rotate0)
+            DefaultValue(BarCodeOrientation.BottomFacing)
         ]
         public BarCodeOrientation/*<%/catDoc=<doc><desc>/%>*/ Orientation/*<%/catDoc=</desc><remarks/><value/><seealso/></doc>/%>*/
         {
@@ -946,7 +946,7 @@ namespace BraraTia.BarCode
         [
             Description("Specifies the position of the barcode caption."),
             Category("Appearance"),
-            DefaultValue(BarCodeTextPosition.Bottom)
+            DefaultValue(BarCodeTextPosition.Below)
         ]
         public BarCodeTextPosition/*<%/catDoc=<doc><desc>/%>*/ TextPosition/*<%/catDoc=</desc><remarks/><value/><seealso/></doc>/%>*/
         {
