@@ -727,10 +727,6 @@ namespace BraraTia.BarCode
 			// create a bitmap for painting
 			Image ret = new Bitmap (width, height, PixelFormat.Format24bppRgb);
 
-			// enable transparency if needed
-			if (transparent)
-				((Bitmap)ret).MakeTransparent (_clrBack);
-
 			// get graphics
 			Graphics gr = Graphics.FromImage (ret);
 
@@ -743,6 +739,10 @@ namespace BraraTia.BarCode
 
 			// cleanup
 			gr.Dispose();
+
+			// enable transparency if needed
+			if (transparent)
+				((Bitmap)ret).MakeTransparent (_clrBack);
 
 			return ret;
 		}
