@@ -724,8 +724,8 @@ namespace BraraTia.BarCode
 				height = barcodeWidth;
 			}
 
-			// create a bitmap for painting
-			Image ret = new Bitmap (width, height, PixelFormat.Format24bppRgb);
+			// create a bitmap for painting, with an alpha channel if it is to be transparent
+			Image ret = new Bitmap (width, height, transparent ? PixelFormat.Format32bppArgb : PixelFormat.Format24bppRgb);
 
 			// get graphics
 			Graphics gr = Graphics.FromImage (ret);
