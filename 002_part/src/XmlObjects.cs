@@ -159,7 +159,7 @@ namespace BraraTia.XmlObjects
 
 		public object GetValueEx(MemberInfo mi)
 		{
-			object val = GetValue(mi.Name);
+			object val = (mi is PropertyInfo) ? GetValue((PropertyInfo)mi) : GetValue((FieldInfo)mi);
 			if(val == null) return val;
 
 			System.Type t = val.GetType();
