@@ -60,6 +60,10 @@ namespace BraraTia.BarCode.Tests
             Assert.True(barcode.SetAddOnData("54495".ToCharArray()));
             Assert.Equal("54495", barcode.ActualAddOnData);
             Assert.Equal("EAN-5:54495\nEAN-13:5901234123457", Helpers.Zbar(barcode));
+            float addOnTop = barcode.ActualAddOnRectangle.Y;	// below the add-on caption
+            barcode.AddOnTextPosition = BarCodeTextPosition.Below;
+            barcode.MakeImage(ImageFormat.Png, 2, 80, true, false, null, new MemoryStream());
+            Assert.True(barcode.ActualAddOnRectangle.Y < addOnTop);
 
             Assert.False(barcode.SetAddOnData("12".ToCharArray()));
             Assert.True(barcode.AddOnDataInvalid);
