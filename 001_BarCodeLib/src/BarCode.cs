@@ -245,8 +245,8 @@ namespace BraraTia.BarCode
 				}
 			}
 
-			if (_orientation == BarCodeOrientation.BottomFacing
-				|| _orientation == BarCodeOrientation.TopFacing)
+			if (orientation == BarCodeOrientation.BottomFacing
+				|| orientation == BarCodeOrientation.TopFacing)
 			{
 				oRectW = boundsW;
 				oRectH = boundsH;

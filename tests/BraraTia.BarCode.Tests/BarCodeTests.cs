@@ -64,6 +64,11 @@ namespace BraraTia.BarCode.Tests
             barcode.AddOnTextPosition = BarCodeTextPosition.Below;
             barcode.MakeImage(ImageFormat.Png, 2, 80, true, false, null, new MemoryStream());
             Assert.True(barcode.ActualAddOnRectangle.Y < addOnTop);
+            barcode.AddOnTextPosition = BarCodeTextPosition.NotShown;
+            Bitmap hidden = Image(barcode, null);
+            for (int x = 0; x < 10; x++)	// no add-on caption piled up at the corner
+                for (int y = 0; y < 10; y++)
+                    Assert.Equal(Color.White.ToArgb(), hidden.GetPixel(x, y).ToArgb());
 
             Assert.False(barcode.SetAddOnData("12".ToCharArray()));
             Assert.True(barcode.AddOnDataInvalid);
@@ -274,6 +279,17 @@ namespace BraraTia.BarCode.Tests
             using (Graphics g = Graphics.FromImage(bmp))
                 barcode.Draw(g, new RectangleF(0, 0, 400, 100), 0, null);
             Assert.Equal(new RectangleF(0, 0, 400, 100), barcode.ActualRectangle);
+
+            // an orientation given to Draw lays out as the same Orientation property does
+            Bitmap given = new Bitmap(100, 400);
+            using (Graphics g = Graphics.FromImage(given))
+                barcode.Draw(g, new RectangleF(0, 0, 100, 400), GraphicsUnit.World, 1.0f, BarCodeOrientation.LeftFacing,
+                    barcode.Font, barcode.ForeColor, barcode.BackColor, barcode.DrawFlagsFromProperties, null);
+            barcode.Orientation = BarCodeOrientation.LeftFacing;
+            Bitmap set = new Bitmap(100, 400);
+            using (Graphics g = Graphics.FromImage(set))
+                barcode.Draw(g, new RectangleF(0, 0, 100, 400), 0, null);
+            Assert.True(SamePixels(set, given));
         }
 
         [Fact]

@@ -746,7 +746,7 @@ namespace BraraTia.BarCode
             RectangleF barRect = new RectangleF(0f, 0f, 0f, 0f);
             uint symbolStyle = this._barcode._symbol.GetStyle();
             char[] addOnCaption = this.GetAddOnCaption();
-            if (addOnCaption != null)
+            if ((addOnCaption != null) && ((this._flags & BarCodeDrawFlags.HideAddOnText) == (BarCodeDrawFlags)0L))
             {
                 if ((this._flags & BarCodeDrawFlags.HideAddOnText) == (BarCodeDrawFlags)0L)
                 {
