@@ -581,7 +581,7 @@ namespace BraraTia.XmlObjects
                 if (PropTypeInfoValue != null)
                 {
                     AttrBuilder.AppendFormat(" {0}=\"{1}\"", PropNames[i],
-                        PropTypeInfoValue.ToString());
+                        SerializeHelper.EscapeXml(PropTypeInfoValue.ToString()));
                 }
 
             }

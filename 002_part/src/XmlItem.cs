@@ -31,7 +31,7 @@ namespace BraraTia.XmlObjects
                 KeyAttribute keyAttr = InnerItemType.GetKeyAttribute();
                 if (keyAttr != null && keyAttr.Name != "")
                 {
-                    keyval = InnerItemType.GetValue(keyAttr.Name).ToString();
+                    keyval = Convert.ToString(InnerItemType.GetValue(keyAttr.Name));
                 }
                 return keyval;
             }
@@ -90,7 +90,7 @@ namespace BraraTia.XmlObjects
                 XmlAttribute attr = node.Attributes[i];
                 if (attr.Value.StartsWith("Object:"))
                 {
-                    object valObj = SerializeHelper.DecodeToObject(attr.Value);
+                    object valObj = SerializeHelper.DecodeToObject(attr.Value, new ExpectedTypeBinder(itemType.GetType(attr.Name)));
                     itemType.SetValue(attr.Name, valObj);
                 }
                 else
@@ -220,7 +220,7 @@ namespace BraraTia.XmlObjects
                         Array itemsArray = Array.CreateInstance(typeof(string), childNode.ChildNodes.Count);
                         for (int iChild = 0; iChild < childNode.ChildNodes.Count; iChild++)
                         {
-                            itemsArray.SetValue(childNode.ChildNodes[iChild].InnerXml, iChild);
+                            itemsArray.SetValue(childNode.ChildNodes[iChild].InnerText, iChild);
                         }
                         itemType.SetValue(itemPropertyName, itemsArray);
                         #endregion
@@ -228,10 +228,11 @@ namespace BraraTia.XmlObjects
                     }
                     else
                     {
-                        string regexString = childNode.InnerXml.Trim();
+                        // a node written before values were escaped holds its XML as elements
+                        string regexString = (childNode.FirstChild is XmlElement ? childNode.InnerXml : childNode.InnerText).Trim();
                         if (regexString.StartsWith("Object:"))
                         {
-                            fieldProperObj = SerializeHelper.DecodeToObject(regexString);
+                            fieldProperObj = SerializeHelper.DecodeToObject(regexString, new ExpectedTypeBinder(fieldProperType));
                             itemType.SetValue(itemPropertyName, fieldProperObj);
                         }
                         else
@@ -514,7 +515,9 @@ namespace BraraTia.XmlObjects
 
         public object Clone()
         {
-            return this.MemberwiseClone();
+            XmlItem clone = (XmlItem)this.MemberwiseClone();
+            clone.InnerItemType = new ItemType(clone);
+            return clone;
         }
 
         #endregion

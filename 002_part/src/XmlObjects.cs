@@ -4,6 +4,7 @@ using System.Text;
 using System.IO;
 using System.Xml;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 namespace BraraTia.XmlObjects
 {
@@ -58,7 +59,7 @@ namespace BraraTia.XmlObjects
 							MappingToAttribute mappingToAttr = (MappingToAttribute)attrObjs[0];
 							MappingDictionary.Add(MBs[i].Name,mappingToAttr.MappingTo);
 							
-							if(MBs[i].Name != mappingToAttr.MappingTo)
+							if(MBs[i].Name != mappingToAttr.MappingTo && !MappingDictionary.ContainsKey(mappingToAttr.MappingTo))
 								MappingDictionary.Add(mappingToAttr.MappingTo,MBs[i].Name);
 
 						}
@@ -105,6 +106,10 @@ namespace BraraTia.XmlObjects
 				{
 					Value = Enum.Parse(pi.PropertyType,Value.ToString());
 				}
+				else if((pi.PropertyType == typeof(Guid) || pi.PropertyType == typeof(TimeSpan)) && Value is string)
+				{
+					Value = System.ComponentModel.TypeDescriptor.GetConverter(pi.PropertyType).ConvertFromInvariantString(Value.ToString());
+				}
 
 				pi.SetValue(o,Convert.ChangeType(Value,pi.PropertyType),null);
 				return true;
@@ -116,6 +121,10 @@ namespace BraraTia.XmlObjects
 				if(fi.FieldType.IsEnum && Value is string)
 				{
 					Value = Enum.Parse(fi.FieldType,Value.ToString());
+				}
+				else if((fi.FieldType == typeof(Guid) || fi.FieldType == typeof(TimeSpan)) && Value is string)
+				{
+					Value = System.ComponentModel.TypeDescriptor.GetConverter(fi.FieldType).ConvertFromInvariantString(Value.ToString());
 				}
 
 			    fi.SetValue(o,Convert.ChangeType(Value,fi.FieldType));
@@ -173,7 +182,7 @@ namespace BraraTia.XmlObjects
 
 					for(int i=0;i<arr.Length;i++)
 					{
-						sb.AppendFormat("<{0}>{1}</{0}>",attr.Name,arr.GetValue(i).ToString());
+						sb.AppendFormat("<{0}>{1}</{0}>",attr.Name,SerializeHelper.EscapeXml(arr.GetValue(i).ToString()));
 					}
 
 					return sb.ToString();
@@ -187,7 +196,8 @@ namespace BraraTia.XmlObjects
 					return val.ToString();
 			}
 
-			return SerializeHelper.GetSerializeValue(val);
+			val = SerializeHelper.GetSerializeValue(val);
+			return (val == null) ? null : SerializeHelper.EscapeXml(val.ToString());
 		}
 
 		public System.Type GetType(string Name)
@@ -658,11 +668,18 @@ namespace BraraTia.XmlObjects
 
 		public static object DecodeToObject(byte[] bytes)
 		{
+			return DecodeToObject(bytes, null);
+		}
+
+		// with a binder the formatter builds only the types that it allows
+		public static object DecodeToObject(byte[] bytes, SerializationBinder binder)
+		{
 			object obj = new object();
 
 			if(bytes.Length == 0){ return null; }
 			
 			System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+			formatter.Binder = binder;
 			
 			MemoryStream ms = new MemoryStream(); 
 			ms.Write(bytes, 0, bytes.Length); 
@@ -676,6 +693,11 @@ namespace BraraTia.XmlObjects
 		}
 		
 		public static object DecodeToObject(string s)
+		{
+			return DecodeToObject(s, null);
+		}
+
+		public static object DecodeToObject(string s, SerializationBinder binder)
 		{
 			if(!s.StartsWith("Object:"))
 				return null;
@@ -693,11 +715,61 @@ namespace BraraTia.XmlObjects
 
 			Array.Clear(ss,0,ss.Length);
 
-			return DecodeToObject(ba);
+			return DecodeToObject(ba, binder);
+		}
+
+		// a value as XML text, fit for an attribute or a node
+		public static string EscapeXml(string s)
+		{
+			return System.Security.SecurityElement.Escape(s).Replace("\r", "&#13;").Replace("\n", "&#10;").Replace("\t", "&#9;");
 		}
 
 	}
     #endregion SerializeHelper
+
+	#region class ExpectedTypeBinder
+	// lets a formatter build a member's own type and the types that its serialized fields hold, and nothing else
+	internal class ExpectedTypeBinder : SerializationBinder
+	{
+		private Hashtable mAllowed = new Hashtable();
+
+		public ExpectedTypeBinder(System.Type expectedType)
+		{
+			Allow(expectedType);
+		}
+
+		private void Allow(System.Type t)
+		{
+			if(t == null || mAllowed.ContainsKey(t))
+				return;
+
+			mAllowed.Add(t, t);
+			if(t.HasElementType)
+				Allow(t.GetElementType());
+			if(t.IsGenericType)
+			{
+				foreach(System.Type arg in t.GetGenericArguments())
+					Allow(arg);
+			}
+			for(System.Type b = t; b != null; b = b.BaseType)
+			{
+				foreach(FieldInfo fi in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if(!fi.IsNotSerialized)
+						Allow(fi.FieldType);
+				}
+			}
+		}
+
+		public override System.Type BindToType(string assemblyName, string typeName)
+		{
+			System.Type t = System.Type.GetType(typeName + ", " + assemblyName);
+			if(t == null || !mAllowed.ContainsKey(t))
+				throw new SerializationException("Unexpected type " + typeName);
+			return t;
+		}
+	}
+	#endregion ExpectedTypeBinder
 	
 	public class XmlItemCollection : CollectionBase,IXmlObject
 	{
@@ -869,7 +941,7 @@ namespace BraraTia.XmlObjects
 
 				if(xa.Value.StartsWith("Object:"))
 				{
-					object o = SerializeHelper.DecodeToObject(xa.Value);					
+					object o = SerializeHelper.DecodeToObject(xa.Value, new ExpectedTypeBinder(InnerItemType.GetType(xa.Name)));					
 					InnerItemType.SetValue(xa.Name,o);
 				}
 				else

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Xml;
 using BraraTia.XmlObjects;
 using Xunit;
@@ -21,11 +22,23 @@ namespace BraraTia.BarCode.Tests
         public string Note = "";
         [NonPersistent]
         public string Scratch = "";
+        public Guid Batch;
+        public TimeSpan Lead;
+        public int[] Sizes;
+        [MappingAsNode, ArrayPropertyName("tag")]
+        public string[] Tags;
     }
 
     [MappingTo("parts"), XmlItemType(typeof(Part))]
     public class PartCollection : XmlItemCollection
     {
+        public string Title = "";
+    }
+
+    public class Pair : XmlItem
+    {
+        public Order Left;
+        public Order Right;
     }
 
     [MappingTo("order")]
@@ -53,9 +66,13 @@ namespace BraraTia.BarCode.Tests
             order.Main = NewPart("M1", 1);
             order.Main.Spare = true;
             order.Main.Finish = Finish.Painted;
-            order.Main.Name = "Main frame";
-            order.Main.Note = "handle with care";
+            order.Main.Name = "Main \"frame\"\n& <arm>";
+            order.Main.Note = "handle with care & <tape>";
             order.Main.Scratch = "not saved";
+            order.Main.Batch = new Guid("0f8fad5b-d9cb-469f-a165-70867728950e");
+            order.Main.Lead = TimeSpan.FromHours(30);
+            order.Main.Sizes = new int[] { 3, 5 };
+            order.Main.Tags = new string[] { "a&b", "<c>" };
             order.Parts.Add(NewPart("B1", 4));
             order.Parts.Add(NewPart("b2", 8));
             return order;
@@ -66,9 +83,9 @@ namespace BraraTia.BarCode.Tests
         {
             string xml = NewOrder().ToXmlString();
             Assert.StartsWith("<order Id=\"O-7\">", xml);
-            Assert.Contains("label=\"Main frame\"", xml);
+            Assert.Contains("label=\"Main &quot;frame&quot;&#10;&amp; &lt;arm&gt;\"", xml);
             Assert.Contains("Spare=\"true\"", xml);
-            Assert.Contains("<Note>handle with care</Note>", xml);
+            Assert.Contains("<Note>handle with care &amp; &lt;tape&gt;</Note>", xml);
             Assert.DoesNotContain("Scratch", xml);
 
             string file = Path.GetTempFileName();
@@ -80,26 +97,53 @@ namespace BraraTia.BarCode.Tests
             Assert.Equal("M1", order.Main.Code);
             Assert.True(order.Main.Spare);
             Assert.Equal(Finish.Painted, order.Main.Finish);
-            Assert.Equal("Main frame", order.Main.Name);
-            Assert.Equal("handle with care", order.Main.Note);
+            Assert.Equal("Main \"frame\"\n& <arm>", order.Main.Name);
+            Assert.Equal("handle with care & <tape>", order.Main.Note);
             Assert.Equal("", order.Main.Scratch);
+            Assert.Equal(new Guid("0f8fad5b-d9cb-469f-a165-70867728950e"), order.Main.Batch);
+            Assert.Equal(TimeSpan.FromHours(30), order.Main.Lead);
+            Assert.Equal(new int[] { 3, 5 }, order.Main.Sizes);
+            Assert.Equal(new string[] { "a&b", "<c>" }, order.Main.Tags);
             Assert.Equal(2, order.Parts.Count);
             Assert.Equal(8, ((Part)order.Parts.GetItem(1)).Count);
             Assert.False(new Order().Load(file + ".missing"));
+
+            // a serialized value is read only as the member's own type
+            string other = SerializeHelper.EncodeToString(new Version(1, 2));
+            Assert.Throws<SerializationException>(() => new Part().FromXmlString("<part Sizes=\"" + other + "\" />"));
+
+            // a clone reads and keys its own data
+            Part clone = (Part)order.Main.Clone();
+            Assert.True(clone.FromXmlString("<part Code=\"C1\" />"));
+            Assert.Equal("M1", order.Main.Code);
+            PartCollection parts = new PartCollection();
+            parts.Add(clone);
+            Assert.Equal(0, parts.IndexOf("C1"));
+
+            // members of one mapped type
+            Pair pair = new Pair();
+            pair.Left = NewOrder();
+            Assert.True(pair.FromXmlString(pair.ToXmlString()));
+            Assert.Equal("O-7", pair.Left.Id);
         }
 
         [Fact]
         public void CollectionLoadsAndFindsByKey()
         {
-            string xml = NewOrder().Parts.ToXmlString();
+            Order order = NewOrder();
+            order.Parts.Title = "R&D \"<2>\"";
+            string xml = order.Parts.ToXmlString();
             PartCollection parts = new PartCollection();
             Assert.True(parts.FromXmlString(xml));
+            Assert.Equal("R&D \"<2>\"", parts.Title);
             Assert.Equal(2, parts.Count);
             Assert.Equal(1, parts.IndexOf("B2"));
             Assert.Equal(-1, parts.IndexOf("B3"));
             Assert.True(parts.Contains("b1"));
             parts.Remove("B1");
             Assert.Equal("b2", ((Part)parts.GetItem(0)).Code);
+            parts.Insert(0, new Part { Code = null });
+            Assert.Equal(1, parts.IndexOf("b2"));	// an item without a key is passed over
 
             string file = Path.GetTempFileName();
             File.WriteAllText(file, xml);
@@ -124,6 +168,8 @@ namespace BraraTia.BarCode.Tests
             Assert.Equal("O-7", order.Id);
             Assert.Equal(2, order.Parts.Count);
             Assert.False(new XmlMessagePack().ParseMessage(""));
+            // a message whose item stands as elements, as it was written before values were escaped
+            Assert.Equal("<order Id=\"O-8\" />", new XmlMessagePack("<MessagePack><Message><order Id=\"O-8\" /></Message></MessagePack>").Message);
         }
 
         [Fact]
@@ -134,7 +180,7 @@ namespace BraraTia.BarCode.Tests
             Assert.Equal("B1", XmlHelper.GetChildNode(parts, "part").Attributes["Code"].Value);
             Assert.Null(XmlHelper.GetChildNode(parts, "None"));
             Assert.Null(XmlHelper.GetNode(xml, "None"));
-            Assert.Equal("handle with care", XmlHelper.GetInnerValue(xml, "Note"));
+            Assert.Equal("handle with care &amp; &lt;tape&gt;", XmlHelper.GetInnerValue(xml, "Note"));
             Assert.Equal("", XmlHelper.GetInnerValue(xml, "None"));
             Assert.Contains(Environment.NewLine + "  <part", XmlHelper.FormalXml(xml));
 
@@ -175,8 +221,8 @@ namespace BraraTia.BarCode.Tests
         {
             XmlPropertyList list = new XmlPropertyList();
             list.Add("a", 1);
-            list.Add("b", "x");
-            Assert.Equal("<Properties a=\"1\" b=\"x\">" + Environment.NewLine + "</Properties>", list.ToXmlString());
+            list.Add("b", "x & \"y\"");
+            Assert.Equal("<Properties a=\"1\" b=\"x &amp; &quot;y&quot;\">" + Environment.NewLine + "</Properties>", list.ToXmlString());
 
             XmlNode node = XmlHelper.BuildNode("<p c=\"3\"><d>4</d><e>5</e></p>");
             XmlPropertyList read = new XmlPropertyList();
