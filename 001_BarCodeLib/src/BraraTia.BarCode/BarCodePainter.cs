@@ -746,7 +746,7 @@ namespace BraraTia.BarCode
             RectangleF barRect = new RectangleF(0f, 0f, 0f, 0f);
             uint symbolStyle = this._barcode._symbol.GetStyle();
             char[] addOnCaption = this.GetAddOnCaption();
-            if ((addOnCaption != null) && ((this._flags & BarCodeDrawFlags.HideAddOnText) == (BarCodeDrawFlags)0L))
+            if (addOnCaption != null)
             {
                 if ((this._flags & BarCodeDrawFlags.HideAddOnText) == (BarCodeDrawFlags)0L)
                 {
@@ -762,22 +762,22 @@ namespace BraraTia.BarCode
                         barRect.Y = (this._vrcActualRect2.Y + this._vrcActualRect2.Height) - ((this._vyd > 0f) ? this._iAddonBottomGap : -this._iAddonBottomGap);
                         barRect.Height = (((this._vrcActualRect2.Y + this._vrcActualRect2.Height) - barRect.Y) - ((this._vyd > 0f) ? this._iAddonBottomGapForText : -this._iAddonBottomGapForText));
                     }
-                }
-                float textX;
-                float textY;
-                if ((this._flags & BarCodeDrawFlags.NoStretchText) != (BarCodeDrawFlags)0L)
-                {
-                    textX = barRect.X + (barRect.Width / 2f);
-                    textY = barRect.Y;
-                    DrawAlignedChars(this._g, addOnCaption, 0, addOnCaption.Length, textX, textY, this._fontNormal, this._fm, this._brushText, TA_TOP | TA_CENTER);
-                }
-                else
-                {
-                    for (int j = 0; j < addOnCaption.Length; j++)
+                    float textX;
+                    float textY;
+                    if ((this._flags & BarCodeDrawFlags.NoStretchText) != (BarCodeDrawFlags)0L)
                     {
-                        textX = barRect.X + ((barRect.Width * ((2 * j) + 1)) / ((2 * addOnCaption.Length)));
+                        textX = barRect.X + (barRect.Width / 2f);
                         textY = barRect.Y;
-                        DrawAlignedChars(this._g, addOnCaption, j, 1, textX, textY, this._fontNormal, this._fm, this._brushText, TA_TOP | TA_CENTER);
+                        DrawAlignedChars(this._g, addOnCaption, 0, addOnCaption.Length, textX, textY, this._fontNormal, this._fm, this._brushText, TA_TOP | TA_CENTER);
+                    }
+                    else
+                    {
+                        for (int j = 0; j < addOnCaption.Length; j++)
+                        {
+                            textX = barRect.X + ((barRect.Width * ((2 * j) + 1)) / ((2 * addOnCaption.Length)));
+                            textY = barRect.Y;
+                            DrawAlignedChars(this._g, addOnCaption, j, 1, textX, textY, this._fontNormal, this._fm, this._brushText, TA_TOP | TA_CENTER);
+                        }
                     }
                 }
             }
