@@ -215,12 +215,12 @@ namespace BraraTia.XmlObjects
                         #endregion
                         #region 处理数组
                     }
-                    else if (fieldProperType.IsArray)
+                    else if (fieldProperType.IsArray && !(childNode.FirstChild is XmlText))     // an array without ArrayPropertyName is written as serialized text
                     {
-                        Array itemsArray = Array.CreateInstance(typeof(string), childNode.ChildNodes.Count);
+                        Array itemsArray = Array.CreateInstance(fieldProperType.GetElementType(), childNode.ChildNodes.Count);
                         for (int iChild = 0; iChild < childNode.ChildNodes.Count; iChild++)
                         {
-                            itemsArray.SetValue(childNode.ChildNodes[iChild].InnerText, iChild);
+                            itemsArray.SetValue(Convert.ChangeType(childNode.ChildNodes[iChild].InnerText, fieldProperType.GetElementType()), iChild);
                         }
                         itemType.SetValue(itemPropertyName, itemsArray);
                         #endregion

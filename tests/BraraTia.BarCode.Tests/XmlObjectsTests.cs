@@ -27,6 +27,10 @@ namespace BraraTia.BarCode.Tests
         public int[] Sizes;
         [MappingAsNode, ArrayPropertyName("tag")]
         public string[] Tags;
+        [MappingAsNode, ArrayPropertyName("width")]
+        public int[] Widths;
+        [MappingAsNode]
+        public string[] Aliases;
     }
 
     [MappingTo("parts"), XmlItemType(typeof(Part))]
@@ -73,6 +77,8 @@ namespace BraraTia.BarCode.Tests
             order.Main.Lead = TimeSpan.FromHours(30);
             order.Main.Sizes = new int[] { 3, 5 };
             order.Main.Tags = new string[] { "a&b", "<c>" };
+            order.Main.Widths = new int[] { 12, 40 };
+            order.Main.Aliases = new string[] { "arm" };
             order.Parts.Add(NewPart("B1", 4));
             order.Parts.Add(NewPart("b2", 8));
             return order;
@@ -104,6 +110,8 @@ namespace BraraTia.BarCode.Tests
             Assert.Equal(TimeSpan.FromHours(30), order.Main.Lead);
             Assert.Equal(new int[] { 3, 5 }, order.Main.Sizes);
             Assert.Equal(new string[] { "a&b", "<c>" }, order.Main.Tags);
+            Assert.Equal(new int[] { 12, 40 }, order.Main.Widths);
+            Assert.Equal(new string[] { "arm" }, order.Main.Aliases);
             Assert.Equal(2, order.Parts.Count);
             Assert.Equal(8, ((Part)order.Parts.GetItem(1)).Count);
             Assert.False(new Order().Load(file + ".missing"));
