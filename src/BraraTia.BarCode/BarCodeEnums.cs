@@ -1,5 +1,3 @@
-#define BC_SP
-
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -8,13 +6,6 @@ using System.Drawing.Text;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 
-#region Code39
-
-class BarCodeLookup
-{
-    internal static Dictionary<string, int> PrimaryTable;
-    internal static Dictionary<string, int> SecondaryTable;
-}
 namespace BraraTia.BarCode
 {
     [Flags]
@@ -164,4 +155,3 @@ namespace BraraTia.BarCode
 		MSIPLESSEY = 52
 	}
 }
-#endregion
