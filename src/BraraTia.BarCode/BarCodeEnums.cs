@@ -54,24 +54,24 @@ namespace BraraTia.BarCode
     internal enum BarCodeStyles : uint
     {
         CharInterleaving = 0x1,
-        FixedLengthNotInclSC = 0x2,
+        Continuous = 0x2,
         HasStartChar = 0x8,
         HasEndChar = 0x10,
         MiddleChar = 0x20,
-        AltStartStop = 0x40,
+        SeparatorChar = 0x40,
         HasAddOn = 0x400,
-        InitialLongBars = 0x800,
+        TwoBarHeights = 0x800,
         DoubleStartChar = 0x1000,
-        PostScript = 0x10000
+        OneWidthManyHeights = 0x10000
     }
     // The special chars a spec's CalcCharDef turns into table row -ind-1
     internal enum BarCodeCharsets
     {
-        Start1 = -1,
+        Start = -1,
         Middle = -2,
         Stop = -3,
-        WideWhiteSeparator = -4,
-        Start = -5
+        Separator = -4,
+        SecondStart = -5
     }
     [Flags]
     public enum BarCodeCharacteristics :uint

@@ -88,7 +88,7 @@ namespace BraraTia.BarCode
                         iWth = (int)CharDef.BCSTRIPEWTHIND(uStripe);
                         if (iStartWth == -1)
                             iStartWth = _nmWth;
-                        if ((uStyle & (uint)BarCodeStyles.PostScript) != 0)
+                        if ((uStyle & (uint)BarCodeStyles.OneWidthManyHeights) != 0)
                             _nmWth += _anmBarWidth[0];
                         else
                             _nmWth += _anmBarWidth[iWth];
@@ -100,14 +100,14 @@ namespace BraraTia.BarCode
                         if (iStartWth != -1) {
                             iLen = _nmWth - iStartWth;
                         }
-                        if ((uStyle & (uint)BarCodeStyles.PostScript) != 0)
+                        if ((uStyle & (uint)BarCodeStyles.OneWidthManyHeights) != 0)
                             _nmWth += _anmSpaceWidth[0];
                         else
                             _nmWth += _anmSpaceWidth[CharDef.BCSTRIPEWTHIND(uStripe)];
                     }
                     if (iLen > 0) {
                         uint uBarStyle = _bars.GetStyle();
-                        if ((uStyle & (uint)BarCodeStyles.PostScript) != 0) {
+                        if ((uStyle & (uint)BarCodeStyles.OneWidthManyHeights) != 0) {
                             if (bcType == BarCodeType.POSTNET ||
                                 bcType == BarCodeType.PLANET) {
                                     if (iWth == 1) {
@@ -205,8 +205,8 @@ namespace BraraTia.BarCode
                     return false;	// The add-on text is missing.
                 }
 
-                if ((!_bInAddOn && (_spec.bdStyle & (uint)BarCodeStyles.FixedLengthNotInclSC) == 0) ||
-                        (_spec.bdStyle2 & (uint)BarCodeStyles.FixedLengthNotInclSC) == 0) {
+                if ((!_bInAddOn && (_spec.bdStyle & (uint)BarCodeStyles.Continuous) == 0) ||
+                        (_spec.bdStyle2 & (uint)BarCodeStyles.Continuous) == 0) {
                     // Character-space if it's not the first character.
                     if (_cPrevChars > 0 || _bPrevSpecialChar)
                         _nmPrev += _spec.bdInterCharExt;
@@ -231,15 +231,15 @@ namespace BraraTia.BarCode
                         if (_bPrevSpecialChar && !_bPrev2ndStartChar) {
                             if (!_bInAddOn) {
                                 charDef = _spec.CalcCharDef(_spec.bdCharset, _spec.bdCharsetSel, _acText,
-                                        (int)BarCodeCharsets.Start);
-                                if ((_spec.bdStyle & (uint)BarCodeStyles.InitialLongBars) != 0 &&
+                                        (int)BarCodeCharsets.SecondStart);
+                                if ((_spec.bdStyle & (uint)BarCodeStyles.TwoBarHeights) != 0 &&
                                         (_spec.bdLongBars & 1) != 0) {
                                     u |= (uint)BarCodeBarStyles.LongBar;
                                 }
                             }
                             else {
                                 charDef = _spec.CalcCharDef2(_spec.bdCharset2, _spec.bdCharsetSel2, _acText2,
-                                        (int)BarCodeCharsets.Start);
+                                        (int)BarCodeCharsets.SecondStart);
                             }
                             _bPrevSpecialChar = true;
                             _bPrev2ndStartChar = true;
@@ -256,15 +256,15 @@ namespace BraraTia.BarCode
                         if (!_bPrevSpecialChar) {
                             if (!_bInAddOn) {
                                 charDef = _spec.CalcCharDef(_spec.bdCharset, _spec.bdCharsetSel, _acText,
-                                        (int)BarCodeCharsets.Start1);
-                                if ((_spec.bdStyle & (uint)BarCodeStyles.InitialLongBars) != 0 &&
+                                        (int)BarCodeCharsets.Start);
+                                if ((_spec.bdStyle & (uint)BarCodeStyles.TwoBarHeights) != 0 &&
                                         (_spec.bdLongBars & 1) != 0) {
                                     u |= (uint)BarCodeBarStyles.LongBar;
                                 }
                             }
                             else {
                                 charDef = _spec.CalcCharDef2(_spec.bdCharset2, _spec.bdCharsetSel2, _acText2,
-                                        (int)BarCodeCharsets.Start1);
+                                        (int)BarCodeCharsets.Start);
                             }
                             _bPrevSpecialChar = true;
                             goto setcharheight;
@@ -277,7 +277,7 @@ namespace BraraTia.BarCode
                     if (!_bInAddOn) {
                         charDef = _spec.CalcCharDef(_spec.bdCharset, _spec.bdCharsetSel, _acText,
                                 (int)BarCodeCharsets.Middle);
-                        if ((_spec.bdStyle & (uint)BarCodeStyles.InitialLongBars) != 0 &&
+                        if ((_spec.bdStyle & (uint)BarCodeStyles.TwoBarHeights) != 0 &&
                                 (_spec.bdLongBars & 4) != 0) {
                             u |= (uint)BarCodeBarStyles.LongBar;
                         }
@@ -297,7 +297,7 @@ namespace BraraTia.BarCode
                         if (!_bInAddOn) {
                             charDef = _spec.CalcCharDef(_spec.bdCharset, _spec.bdCharsetSel, _acText,
                                     (int)BarCodeCharsets.Stop);
-                            if ((_spec.bdStyle & (uint)BarCodeStyles.InitialLongBars) != 0 &&
+                            if ((_spec.bdStyle & (uint)BarCodeStyles.TwoBarHeights) != 0 &&
                                     (_spec.bdLongBars & 2) != 0) {
                                 u |= (uint)BarCodeBarStyles.LongBar;
                             }
@@ -310,18 +310,18 @@ namespace BraraTia.BarCode
                         goto setcharheight;
                     }
                 }
-                else if ((!_bInAddOn && (_spec.bdStyle & (uint)BarCodeStyles.AltStartStop) != 0) ||
-                        (_bInAddOn && (_spec.bdStyle2 & (uint)BarCodeStyles.AltStartStop) != 0)) {
+                else if ((!_bInAddOn && (_spec.bdStyle & (uint)BarCodeStyles.SeparatorChar) != 0) ||
+                        (_bInAddOn && (_spec.bdStyle2 & (uint)BarCodeStyles.SeparatorChar) != 0)) {
                     if (!_bPrevSpecialChar) {
                         if ((!_bInAddOn && _cPrevChars < _acText.Length) ||
                                 (_bInAddOn && _cPrevChars < _acText2.Length)) {
                             if (!_bInAddOn) {
                                 charDef = _spec.CalcCharDef(_spec.bdCharset, _spec.bdCharsetSel, _acText,
-                                        (int)BarCodeCharsets.WideWhiteSeparator);
+                                        (int)BarCodeCharsets.Separator);
                             }
                             else {
                                 charDef = _spec.CalcCharDef2(_spec.bdCharset2, _spec.bdCharsetSel2, _acText2,
-                                        (int)BarCodeCharsets.WideWhiteSeparator);
+                                        (int)BarCodeCharsets.Separator);
                             }
                             _bPrevSpecialChar = true;
                             goto setcharheight;
@@ -367,11 +367,11 @@ namespace BraraTia.BarCode
                             if (charDef2 != null)
                                 break;
                         }	// Traversing invalid characters.
-                        if (_cPrevChars == 0 && (_spec.bdStyle & (uint)BarCodeStyles.InitialLongBars) != 0 &&
+                        if (_cPrevChars == 0 && (_spec.bdStyle & (uint)BarCodeStyles.TwoBarHeights) != 0 &&
                                 (_spec.bdLongBars & 8) != 0) {
                             u |= (uint)BarCodeBarStyles.LongBar;
                         }
-                        else if (i == _acText.Length - 1 && (_spec.bdStyle & (uint)BarCodeStyles.InitialLongBars) != 0 &&
+                        else if (i == _acText.Length - 1 && (_spec.bdStyle & (uint)BarCodeStyles.TwoBarHeights) != 0 &&
                                 (_spec.bdLongBars & 16) != 0) {
                             u |= (uint)BarCodeBarStyles.LongBar;
                         }
@@ -414,7 +414,7 @@ setcharheight:
             for (i = 0; i < charDef.BCGETNUMSTRIPE(); i++) {
                 uStripe = charDef.BCGETSTRIPE(i);
                 if (CharDef.BCSTRIPEISBAR(uStripe)) {
-                    if ((_spec.bdStyle & (uint)BarCodeStyles.PostScript) != 0) {
+                    if ((_spec.bdStyle & (uint)BarCodeStyles.OneWidthManyHeights) != 0) {
                         nmAllLength += _spec.bdBarExt[0];
                     }
                     else {
@@ -422,7 +422,7 @@ setcharheight:
                     }
                 }
                 else {
-                    if ((_spec.bdStyle & (uint)BarCodeStyles.PostScript) != 0) {
+                    if ((_spec.bdStyle & (uint)BarCodeStyles.OneWidthManyHeights) != 0) {
                         nmAllLength += _spec.bdSpaceExt[0];
                     }
                     else {
