@@ -472,7 +472,7 @@ namespace BraraTia.BarCode
         /// </summary>
         [Description("Specifies the position of the add-on barcode caption.")]
         [Category("Appearance")]
-        [DefaultValue(0)]
+        [DefaultValue(BarCodeTextPosition.Above)]
         public BarCodeTextPosition AddOnTextPosition
         {
             get
@@ -520,7 +520,7 @@ namespace BraraTia.BarCode
         [Description(
             "Specifies the barcode type/symbology.")]
         [Category("BarCode")]
-        [DefaultValue(6)]
+        [DefaultValue(BarCodeType.CODE39)]
         [RefreshProperties(RefreshProperties.All)]
         public BarCodeType BarCodeType
         {
@@ -722,7 +722,7 @@ namespace BraraTia.BarCode
         [Description("Specifies the horizontal alignment of the barcode " +
             "image within the target rectangle.")]
         [Category("Appearance")]
-        [DefaultValue(0)]
+        [DefaultValue(BarCodeHorizontalAlignment.Left)]
         public BarCodeHorizontalAlignment HorizontalAlignment
         {
             get
@@ -762,7 +762,7 @@ namespace BraraTia.BarCode
         [Description("Specifies the action to take when the barcode data is " +
             "invalid.")]
         [Category("Action")]
-        [DefaultValue(3)]
+        [DefaultValue(InvalidDataAction.DisplayInvalid)]
         public InvalidDataAction InvalidDataAction
         {
             get
@@ -813,7 +813,7 @@ namespace BraraTia.BarCode
         [Description(
             "Specifies the orientation of the barcode image.")]
         [Category("Appearance")]
-        [DefaultValue(0)]
+        [DefaultValue(BarCodeOrientation.BottomFacing)]
         public BarCodeOrientation Orientation
         {
             get
@@ -928,7 +928,7 @@ namespace BraraTia.BarCode
         [Description(
             "Specifies the position of the barcode caption.")]
         [Category("Appearance")]
-        [DefaultValue(1)]
+        [DefaultValue(BarCodeTextPosition.Below)]
         public BarCodeTextPosition TextPosition
         {
             get
@@ -985,7 +985,7 @@ namespace BraraTia.BarCode
         [Description("Specifies the vertical alignment of the barcode " +
             "image within the target rectangle.")]
         [Category("Appearance")]
-        [DefaultValue(0)]
+        [DefaultValue(BarCodeVerticalAlignment.Top)]
         public BarCodeVerticalAlignment VerticalAlignment
         {
             get

@@ -257,7 +257,7 @@ namespace BraraTia.BarCode
             float bottomMargin = (symbol.GetMargin(BarCodeClearArea.Bottom) * this._iRef) * this._vyUPM;
             topMargin /= this._vyd;
             bottomMargin /= this._vyd;
-            if (((style & 0x800) != 0L) && ((this._flags & BarCodeDrawFlags.UniBarHeight) == (BarCodeDrawFlags)0L))
+            if (((style & BarCodeSpec.BCS_2BARHEIGHTS) != 0) && ((this._flags & BarCodeDrawFlags.UniBarHeight) == (BarCodeDrawFlags)0L))
             {
                 if ((this._flags & BarCodeDrawFlags.HideMainText) != (BarCodeDrawFlags)0L)
                 {
@@ -480,15 +480,15 @@ namespace BraraTia.BarCode
         private static void DrawAlignedChars(Graphics g, char[] text, int off, int len, float x, float y, Font font, FontMetric fm, Brush brush, uint align)
         {
             float offsetY;
-            if ((align & 8) != 0L)
+            if ((align & TA_TOP) != 0)
             {
                 offsetY = 0f;
             }
-            else if ((align & 0x20L) != 0L)
+            else if ((align & TA_BOTTOM) != 0)
             {
                 offsetY = -(fm.CellAscent + fm.CellDescent);
             }
-            else if ((align & 0x40L) != 0L)
+            else if ((align & TA_VCENTER) != 0)
             {
                 offsetY = -(fm.CellAscent + fm.CellDescent) / 2f;
             }
@@ -498,11 +498,11 @@ namespace BraraTia.BarCode
             }
             string str = new string(text, off, len);
             StringFormat format = new StringFormat(StringFormatFlags.NoWrap);
-            if ((align & 2L) != 0L)
+            if ((align & TA_RIGHT) != 0)
             {
                 format.Alignment = StringAlignment.Far;
             }
-            else if ((align & 4L) != 0L)
+            else if ((align & TA_CENTER) != 0)
             {
                 format.Alignment = StringAlignment.Center;
             }
@@ -570,7 +570,7 @@ namespace BraraTia.BarCode
                 barRect.Width = ((width * this._vxUPM) / this._vxd);
                 barRect.Y = this._vrcActualRect2.Y + ((this._vyd > 0f) ? topGap : -topGap);
                 barRect.Height = (((this._vrcActualRect2.Y + this._vrcActualRect2.Height) - ((this._vyd > 0f) ? bottomGap : -bottomGap)) - barRect.Y);
-                if ((symbolStyle & 0x10000L) != 0L)
+                if ((symbolStyle & BarCodeSpec.BCS_1WIDTHxHEIGHTS) != 0)
                 {
                     if (this._barcode._type == BarCodeType.POSTNET)
                     {
@@ -710,11 +710,11 @@ namespace BraraTia.BarCode
             }
             if ((this._flags & BarCodeDrawFlags.AddOnTextAtTop) != (BarCodeDrawFlags)0L)
             {
-                this._flags &= (BarCodeDrawFlags) (-257L);
+                this._flags &= ~BarCodeDrawFlags.AddOnTextAtBottom;
             }
             if ((this._flags & BarCodeDrawFlags.MainTextAtBottom) != (BarCodeDrawFlags)0L)
             {
-                this._flags &= (BarCodeDrawFlags) (-513L);
+                this._flags &= ~BarCodeDrawFlags.MainTextAtTop;
             }
             this._iRef = this._barcode.BarTypeWidths[0];
             this._iModuleNum = this._barcode.ModuleCount;
@@ -784,7 +784,7 @@ namespace BraraTia.BarCode
             char[] caption = this.GetCaption();
             if ((this._flags & BarCodeDrawFlags.HideMainText) == (BarCodeDrawFlags)0L)
             {
-                if ((((symbolStyle & 0x800) == 0L) || ((this._flags & BarCodeDrawFlags.UniBarHeight) != (BarCodeDrawFlags)0L)) || (((this._flags & BarCodeDrawFlags.MainTextAtTop) != (BarCodeDrawFlags)0L) || (this._barcode._acMsg != null)))
+                if ((((symbolStyle & BarCodeSpec.BCS_2BARHEIGHTS) == 0) || ((this._flags & BarCodeDrawFlags.UniBarHeight) != (BarCodeDrawFlags)0L)) || (((this._flags & BarCodeDrawFlags.MainTextAtTop) != (BarCodeDrawFlags)0L) || (this._barcode._acMsg != null)))
                 {
                     barRect.X = this._nMainBarStart;
                     barRect.Width = this._nMainBarEnd - barRect.X;

@@ -121,7 +121,7 @@ namespace BraraTia.BarCode
 				if (j >= bdCharNum)
 					return null;
 			}
-			if ((bdStyle & 0x4) != 0)
+			if ((bdStyle & BarCodeSpec.BCS_FIXEDLENGTH) != 0)
 			{
 				if ((bdStyle & BarCodeSpec.BCS_CHECKCHAR) != 0)
 				{
@@ -148,7 +148,7 @@ namespace BraraTia.BarCode
 						ret[i_0_] = data[i_0_];
 				}
 			}
-			else if ((bdStyle & 0x1) != 0)
+			else if ((bdStyle & BarCodeSpec.BCS_INTERLEAVED) != 0)
 			{
 				if ((bdStyle & BarCodeSpec.BCS_CHECKCHAR) != 0)
 				{

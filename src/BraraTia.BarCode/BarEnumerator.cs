@@ -233,7 +233,7 @@ namespace BraraTia.BarCode
                                 charDef = _spec.CalcCharDef(_spec.bdCharset, _spec.bdCharsetSel, _acText,
                                         (int)BarCodeCharsets.SecondStart);
                                 if ((_spec.bdStyle & (uint)BarCodeStyles.TwoBarHeights) != 0 &&
-                                        (_spec.bdLongBars & 1) != 0) {
+                                        (_spec.bdLongBars & BarCodeSpec.BCLB_STARTCHAR) != 0) {
                                     u |= (uint)BarCodeBarStyles.LongBar;
                                 }
                             }
@@ -258,7 +258,7 @@ namespace BraraTia.BarCode
                                 charDef = _spec.CalcCharDef(_spec.bdCharset, _spec.bdCharsetSel, _acText,
                                         (int)BarCodeCharsets.Start);
                                 if ((_spec.bdStyle & (uint)BarCodeStyles.TwoBarHeights) != 0 &&
-                                        (_spec.bdLongBars & 1) != 0) {
+                                        (_spec.bdLongBars & BarCodeSpec.BCLB_STARTCHAR) != 0) {
                                     u |= (uint)BarCodeBarStyles.LongBar;
                                 }
                             }
@@ -278,7 +278,7 @@ namespace BraraTia.BarCode
                         charDef = _spec.CalcCharDef(_spec.bdCharset, _spec.bdCharsetSel, _acText,
                                 (int)BarCodeCharsets.Middle);
                         if ((_spec.bdStyle & (uint)BarCodeStyles.TwoBarHeights) != 0 &&
-                                (_spec.bdLongBars & 4) != 0) {
+                                (_spec.bdLongBars & BarCodeSpec.BCLB_CENTRALCHAR) != 0) {
                             u |= (uint)BarCodeBarStyles.LongBar;
                         }
                     }
@@ -298,7 +298,7 @@ namespace BraraTia.BarCode
                             charDef = _spec.CalcCharDef(_spec.bdCharset, _spec.bdCharsetSel, _acText,
                                     (int)BarCodeCharsets.Stop);
                             if ((_spec.bdStyle & (uint)BarCodeStyles.TwoBarHeights) != 0 &&
-                                    (_spec.bdLongBars & 2) != 0) {
+                                    (_spec.bdLongBars & BarCodeSpec.BCLB_STOPCHAR) != 0) {
                                 u |= (uint)BarCodeBarStyles.LongBar;
                             }
                         }
@@ -368,11 +368,11 @@ namespace BraraTia.BarCode
                                 break;
                         }	// Traversing invalid characters.
                         if (_cPrevChars == 0 && (_spec.bdStyle & (uint)BarCodeStyles.TwoBarHeights) != 0 &&
-                                (_spec.bdLongBars & 8) != 0) {
+                                (_spec.bdLongBars & BarCodeSpec.BCLB_FIRSTCHAR) != 0) {
                             u |= (uint)BarCodeBarStyles.LongBar;
                         }
                         else if (i == _acText.Length - 1 && (_spec.bdStyle & (uint)BarCodeStyles.TwoBarHeights) != 0 &&
-                                (_spec.bdLongBars & 16) != 0) {
+                                (_spec.bdLongBars & BarCodeSpec.BCLB_LASTCHAR) != 0) {
                             u |= (uint)BarCodeBarStyles.LongBar;
                         }
                     }
