@@ -64,7 +64,7 @@ namespace BraraTia.BarCode
 		
 		private static uint _BCM25(uint a)
 		{
-			return (a & 0x1) << (0 + 1) | (0x1 << 0) | ((a & 0x2) << (3 + 1)) | (BarCodeSpec.BCS_STOPCHAR) | ((a & 0x4) << (6 + 1)) | (BarCodeSpec.BCS_3CHARSETS) | ((a & 0x8) << (9 + 1)) | (BarCodeSpec.BCS_2STARTCHARS) | ((a & 0x10) << (12 + 1)) | BarCodeSpec.BCS_1WIDTHxHEIGHTS;
+			return (a & 0x1) << (0 + 1) | (0x1 << 0) | ((a & 0x2) << (3 + 1)) | (0x1 << 4) | ((a & 0x4) << (6 + 1)) | (0x1 << 8) | ((a & 0x8) << (9 + 1)) | (0x1 << 12) | ((a & 0x10) << (12 + 1)) | (0x1 << 16);
 		}
 		
 		public override CharDef CalcCharDef(CharDef[][] aaABC, byte[] aCharsetSel, char[] text, int ind)

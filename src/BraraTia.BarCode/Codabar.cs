@@ -72,8 +72,8 @@ namespace BraraTia.BarCode
 		{
 			return (((a&0x1)<<1))|0x1|(((b&0x1)<<3))|
 				(((a&0x2)<<4))|0x10|(((b&0x2)<<6))|
-				(((a&0x4)<<7))|BCS_3CHARSETS|(((b&0x4)<<9))|
-				(((a&0x8)<<10))|BCS_2STARTCHARS;
+				(((a&0x4)<<7))|0x100|(((b&0x4)<<9))|
+				(((a&0x8)<<10))|0x1000;
 		}
 		public override CharDef CalcCharDef(CharDef[][] aaABC, byte[] aCharsetSel, char[] text, int ind)
 		{

@@ -99,14 +99,14 @@ namespace BraraTia.BarCode
 		
 		private static uint _BCM39(uint a, uint b)
 		{
-			return (a & 0x1) << (0 + 1) | (0x1 << 0) | (b & 0x1) << (2 + 1) | ((a & 0x2) << (3 + 1)) | (BarCodeSpec.BCS_STOPCHAR) | ((b & 0x2) << (5 + 1)) | ((a & 0x4) << (6 + 1)) | (BarCodeSpec.BCS_3CHARSETS) | ((b & 0x4) << (8 + 1)) | ((a & 0x8) << (9 + 1)) | (BarCodeSpec.BCS_2STARTCHARS) | ((b & 0x8) << (11 + 1)) | ((a & 0x10) << (12 + 1)) | BarCodeSpec.BCS_1WIDTHxHEIGHTS;
+			return (a & 0x1) << (0 + 1) | (0x1 << 0) | (b & 0x1) << (2 + 1) | ((a & 0x2) << (3 + 1)) | (0x1 << 4) | ((b & 0x2) << (5 + 1)) | ((a & 0x4) << (6 + 1)) | (0x1 << 8) | ((b & 0x4) << (8 + 1)) | ((a & 0x8) << (9 + 1)) | (0x1 << 12) | ((b & 0x8) << (11 + 1)) | ((a & 0x10) << (12 + 1)) | (0x1 << 16);
 		}
 		
 		public override CharDef CalcCharDef(CharDef[][] aaABC, byte[] aCharsetSel, char[] text, int ind)
 		{
 			if (ind < text.Length)
 			{
-				if (ind < 0 && ind != - BarCodeSpec.BCLB_STARTCHAR && ind != -3)
+				if (ind < 0 && ind != -1 && ind != -3)
 					return null;
 				if (ind < 0)
 				{

@@ -8,7 +8,7 @@ namespace BraraTia.BarCode
                     ((a & 2) << 2) | 4 |
                     ((a & 4) << 3) | 16 |
                     ((a & 8) << 4) | 64 |
-                    ((a & 16) << 5) | BCS_3CHARSETS;
+                    ((a & 16) << 5) | 256;
         }
         private static readonly CharDef[] _chardef_itf = new CharDef[] {
         new CharDef(4, 0x44),    // Start.

@@ -61,8 +61,8 @@ namespace BraraTia.BarCode
 		{
 			return	(((e)<<1))|0x1|
 				(((d)<<5))|0x10|
-				(((c)<<9))|BCS_3CHARSETS|
-				(((b)<<13))|BCS_2STARTCHARS|
+				(((c)<<9))|0x100|
+				(((b)<<13))|0x1000|
 				(((a)<<17))|0x10000;
 		}
 

@@ -87,8 +87,8 @@ namespace BraraTia.BarCode
 		private static uint _RMC(uint a,uint b,uint c,uint d)
 		{
 			return	(((d)<<4))|0x8|
-				(((c)<<10))|BCS_CHECKCHAR|
-				(((b)<<16))|BCS_CASESENSITIVE|
+				(((c)<<10))|0x200|
+				(((b)<<16))|0x8000|
 				(((a)<<22))|0x200000;
 		}
 		public override CharDef CalcCharDef(CharDef[][] aaABC, byte[] aCharsetSel, char[] text, int ind)
