@@ -78,7 +78,7 @@ namespace BraraTia.BarCode
             this._clrBack = backColor;
             this._clrText = foreColor;
             this._brushText = new SolidBrush(this._clrText);
-            if (((this._flags & BarCodeDrawFlags.CalculateSizeOnly) != (BarCodeDrawFlags)0L) || ((this._flags & BarCodeDrawFlags.NoDrawBackground) != (BarCodeDrawFlags)0L))
+            if (((this._flags & BarCodeDrawFlags.CalculateSizeOnly) != 0) || ((this._flags & BarCodeDrawFlags.NoDrawBackground) != 0))
             {
                 this._brushBack = null;
             }
@@ -99,7 +99,7 @@ namespace BraraTia.BarCode
 
         private void CalcActualRect()
         {
-            if ((this._flags & BarCodeDrawFlags.NotPixelAligned) != (BarCodeDrawFlags)0L)
+            if ((this._flags & BarCodeDrawFlags.NotPixelAligned) != 0)
             {
                 RectangleF rectangle = new RectangleF(this._rectOrig.Location, this._rectOrig.Size);
                 this._vxUPM = rectangle.Width;
@@ -124,7 +124,7 @@ namespace BraraTia.BarCode
                     destPoints[m].Y = (int)(destPoints[m].Y + 0.5f);
                 }
                 PointF[] originalPoints = (PointF[])destPoints.Clone();
-                if (Math.Abs((float)(destPoints[1].X - destPoints[0].X)) >= Math.Abs((float)(destPoints[1].Y - destPoints[0].Y)))
+                if (Math.Abs(destPoints[1].X - destPoints[0].X) >= Math.Abs(destPoints[1].Y - destPoints[0].Y))
                 {
                     int unitsPerModule;
                     int deltaX = (int)((destPoints[1].X - destPoints[0].X) + 0.5f);
@@ -141,14 +141,14 @@ namespace BraraTia.BarCode
                         }
                     }
                     int alignedSpan = this._iModuleNum * unitsPerModule;
-                    float slope = (deltaX == 0) ? 0f : ((destPoints[1].Y - destPoints[0].Y) / ((float)deltaX));
+                    float slope = (deltaX == 0) ? 0f : ((destPoints[1].Y - destPoints[0].Y) / deltaX);
                     destPoints[1].Y = (int)((destPoints[0].Y + (alignedSpan * slope)) + 0.5f);
                     destPoints[1].X = (int)((destPoints[0].X + alignedSpan) + 0.5f);
                     destPoints[2].Y = (int)((destPoints[3].Y + (alignedSpan * slope)) + 0.5f);
                     destPoints[2].X = (int)((destPoints[3].X + alignedSpan) + 0.5f);
-                    if ((this._flags & BarCodeDrawFlags.RetainAspectRatio) != (BarCodeDrawFlags)0L)
+                    if ((this._flags & BarCodeDrawFlags.RetainAspectRatio) != 0)
                     {
-                        float scale = (deltaX == 0) ? 0f : ((destPoints[1].X - destPoints[0].X) / ((float)deltaX));
+                        float scale = (deltaX == 0) ? 0f : ((destPoints[1].X - destPoints[0].X) / deltaX);
                         destPoints[2].X = (int)((destPoints[1].X + ((destPoints[2].X - destPoints[1].X) * scale)) + 0.5f);
                         destPoints[2].Y = (int)((destPoints[1].Y + ((destPoints[2].Y - destPoints[1].Y) * scale)) + 0.5f);
                         destPoints[3].X = (int)((destPoints[0].X + ((destPoints[3].X - destPoints[0].X) * scale)) + 0.5f);
@@ -173,14 +173,14 @@ namespace BraraTia.BarCode
                         }
                     }
                     alignedSpan = this._iModuleNum * unitsPerModule;
-                    float slope = (deltaY == 0) ? 0f : ((destPoints[1].X - destPoints[0].X) / ((float)deltaY));
+                    float slope = (deltaY == 0) ? 0f : ((destPoints[1].X - destPoints[0].X) / deltaY);
                     destPoints[1].X = (int)((destPoints[0].X + (alignedSpan * slope)) + 0.5f);
                     destPoints[1].Y = (int)((destPoints[0].Y + alignedSpan) + 0.5f);
                     destPoints[2].X = (int)((destPoints[3].X + (alignedSpan * slope)) + 0.5f);
                     destPoints[2].Y = (int)((destPoints[3].Y + alignedSpan) + 0.5f);
-                    if ((this._flags & BarCodeDrawFlags.RetainAspectRatio) != (BarCodeDrawFlags)0L)
+                    if ((this._flags & BarCodeDrawFlags.RetainAspectRatio) != 0)
                     {
-                        float scale = (deltaY == 0) ? 0f : ((destPoints[1].Y - destPoints[0].Y) / ((float)deltaY));
+                        float scale = (deltaY == 0) ? 0f : ((destPoints[1].Y - destPoints[0].Y) / deltaY);
                         destPoints[2].X = (int)((destPoints[1].X + ((destPoints[2].X - destPoints[1].X) * scale)) + 0.5f);
                         destPoints[2].Y = (int)((destPoints[1].Y + ((destPoints[2].Y - destPoints[1].Y) * scale)) + 0.5f);
                         destPoints[3].X = (int)((destPoints[0].X + ((destPoints[3].X - destPoints[0].X) * scale)) + 0.5f);
@@ -189,12 +189,12 @@ namespace BraraTia.BarCode
                 }
                 int offsetX = 0;
                 int offsetY = 0;
-                if ((this._flags & BarCodeDrawFlags.Right) != (BarCodeDrawFlags)0L)
+                if ((this._flags & BarCodeDrawFlags.Right) != 0)
                 {
                     offsetX = (int)((originalPoints[1].X - destPoints[1].X) + 0.5f);
                     offsetY = (int)((originalPoints[1].Y - destPoints[1].Y) + 0.5f);
                 }
-                else if ((this._flags & BarCodeDrawFlags.Center) != (BarCodeDrawFlags)0L)
+                else if ((this._flags & BarCodeDrawFlags.Center) != 0)
                 {
                     offsetX = (int)((((originalPoints[1].X - destPoints[1].X) / 2f) + 0.5f));
                     offsetY = (int)((((originalPoints[1].Y - destPoints[1].Y) / 2f) + 0.5f));
@@ -207,14 +207,14 @@ namespace BraraTia.BarCode
                         destPoints[i].Y = (int)((destPoints[i].Y + offsetY) + 0.5f);
                     }
                 }
-                if (((this._flags & BarCodeDrawFlags.RetainAspectRatio) != (BarCodeDrawFlags)0L) && (((this._flags & BarCodeDrawFlags.Bottom) != (BarCodeDrawFlags)0L) || ((this._flags & BarCodeDrawFlags.Middle) != (BarCodeDrawFlags)0L)))
+                if (((this._flags & BarCodeDrawFlags.RetainAspectRatio) != 0) && (((this._flags & BarCodeDrawFlags.Bottom) != 0) || ((this._flags & BarCodeDrawFlags.Middle) != 0)))
                 {
-                    if ((this._flags & BarCodeDrawFlags.Right) != (BarCodeDrawFlags)0L)
+                    if ((this._flags & BarCodeDrawFlags.Right) != 0)
                     {
                         offsetX = (int)((originalPoints[2].X - destPoints[2].X) + 0.5f);
                         offsetY = (int)((originalPoints[2].Y - destPoints[2].Y) + 0.5f);
                     }
-                    else if ((this._flags & BarCodeDrawFlags.Center) != (BarCodeDrawFlags)0L)
+                    else if ((this._flags & BarCodeDrawFlags.Center) != 0)
                     {
                         offsetX = (int)((((originalPoints[2].X + originalPoints[3].X) / 2f) - ((destPoints[2].X + destPoints[3].X) / 2f)) + 0.5f);
                         offsetY = (int)((((originalPoints[2].Y + originalPoints[3].Y) / 2f) - ((destPoints[2].Y + destPoints[3].Y) / 2f)) + 0.5f);
@@ -224,7 +224,7 @@ namespace BraraTia.BarCode
                         offsetX = (int)((originalPoints[3].X - destPoints[3].X) + 0.5f);
                         offsetY = (int)((originalPoints[3].Y - destPoints[3].Y) + 0.5f);
                     }
-                    if ((this._flags & BarCodeDrawFlags.Middle) != (BarCodeDrawFlags)0L)
+                    if ((this._flags & BarCodeDrawFlags.Middle) != 0)
                     {
                         offsetX /= 2;
                         offsetY /= 2;
@@ -239,7 +239,7 @@ namespace BraraTia.BarCode
                     }
                 }
                 this._g.TransformPoints(CoordinateSpace.World, CoordinateSpace.Device, destPoints);
-                this._vxUPM = (destPoints[2].X - destPoints[0].X) / ((float) this._iModuleNum);
+                this._vxUPM = (destPoints[2].X - destPoints[0].X) / this._iModuleNum;
                 this._vxd = 1f;
                 this._vyUPM = this._vxUPM;
                 this._vyd = 1f;
@@ -257,20 +257,20 @@ namespace BraraTia.BarCode
             float bottomMargin = (symbol.GetMargin(BarCodeClearArea.Bottom) * this._iRef) * this._vyUPM;
             topMargin /= this._vyd;
             bottomMargin /= this._vyd;
-            if (((style & BarCodeSpec.BCS_2BARHEIGHTS) != 0) && ((this._flags & BarCodeDrawFlags.UniBarHeight) == (BarCodeDrawFlags)0L))
+            if (((style & BarCodeSpec.BCS_2BARHEIGHTS) != 0) && ((this._flags & BarCodeDrawFlags.UniBarHeight) == 0))
             {
-                if ((this._flags & BarCodeDrawFlags.HideMainText) != (BarCodeDrawFlags)0L)
+                if ((this._flags & BarCodeDrawFlags.HideMainText) != 0)
                 {
                     this._iLongBarBottomGap = bottomMargin;
-                    this._iShortBarBottomGap = bottomMargin + ((((float) this._fm.tmHeight) + this._fm.InternalLeading) - this._fm.CellDescent) / 2f;
+                    this._iShortBarBottomGap = bottomMargin + ((this._fm.tmHeight + this._fm.InternalLeading) - this._fm.CellDescent) / 2f;
                     this._iTopGap = topMargin;
-                    if ((this._flags & BarCodeDrawFlags.HideAddOnText) != (BarCodeDrawFlags)0L)
+                    if ((this._flags & BarCodeDrawFlags.HideAddOnText) != 0)
                     {
                         this._iAddonBottomGap = this._iLongBarBottomGap;
                         this._iAddonTopGap = this._iTopGap;
                         return;
                     }
-                    if ((this._flags & BarCodeDrawFlags.AddOnTextAtBottom) != (BarCodeDrawFlags)0L)
+                    if ((this._flags & BarCodeDrawFlags.AddOnTextAtBottom) != 0)
                     {
                         this._iAddonBottomGapForText = this._iLongBarBottomGap;
                         this._iAddonBottomGap = (this._iLongBarBottomGap + this._fm.tmHeight) - this._barcode._raiseBottomTextBy;
@@ -283,19 +283,19 @@ namespace BraraTia.BarCode
                     this._iAddonBottomGap = this._iLongBarBottomGap;
                     return;
                 }
-                if ((this._flags & BarCodeDrawFlags.MainTextAtTop) != (BarCodeDrawFlags)0L)
+                if ((this._flags & BarCodeDrawFlags.MainTextAtTop) != 0)
                 {
                     this._iTopGapForText = topMargin;
                     this._iTopGap = (this._iTopGapForText + this._fm.tmHeight) - this._barcode._lowerTopTextBy;
                     this._iLongBarBottomGap = bottomMargin;
                     this._iShortBarBottomGap = (this._iLongBarBottomGap + this._fm.InternalLeading) + (this._fm.CellAscent / 2f);
-                    if ((this._flags & BarCodeDrawFlags.HideAddOnText) != (BarCodeDrawFlags)0L)
+                    if ((this._flags & BarCodeDrawFlags.HideAddOnText) != 0)
                     {
                         this._iAddonBottomGap = this._iLongBarBottomGap;
                         this._iAddonTopGap = this._iTopGap;
                         return;
                     }
-                    if ((this._flags & BarCodeDrawFlags.AddOnTextAtBottom) != (BarCodeDrawFlags)0L)
+                    if ((this._flags & BarCodeDrawFlags.AddOnTextAtBottom) != 0)
                     {
                         this._iAddonBottomGapForText = this._iLongBarBottomGap;
                         this._iAddonBottomGap = (this._iAddonBottomGapForText + this._fm.tmHeight) - this._barcode._raiseBottomTextBy;
@@ -313,7 +313,7 @@ namespace BraraTia.BarCode
                 this._iTopGap = topMargin;
                 if (this._barcode._acMsg != null)
                 {
-                    this._iLongBarBottomGap = (this._iBottomGapForText + ((float) this._fm.tmHeight)) - this._barcode._raiseBottomTextBy;
+                    this._iLongBarBottomGap = (this._iBottomGapForText + this._fm.tmHeight) - this._barcode._raiseBottomTextBy;
                     this._iShortBarBottomGap = (this._iLongBarBottomGap + this._fm.CellDescent) + (this._fm.CellAscent / 2f);
                 }
                 else
@@ -321,12 +321,12 @@ namespace BraraTia.BarCode
                     this._iShortBarBottomGap = (this._iBottomGapForText + this._fm.tmHeight) - this._barcode._raiseBottomTextBy;
                     this._iLongBarBottomGap = (this._iShortBarBottomGap - this._fm.CellDescent) - (this._fm.CellAscent / 2f);
                 }
-                if ((this._flags & BarCodeDrawFlags.HideAddOnText) != (BarCodeDrawFlags)0L)
+                if ((this._flags & BarCodeDrawFlags.HideAddOnText) != 0)
                 {
                     this._iAddonBottomGap = this._iLongBarBottomGap;
                     this._iAddonTopGap = this._iTopGap;
                 }
-                else if ((this._flags & BarCodeDrawFlags.AddOnTextAtBottom) != (BarCodeDrawFlags)0L)
+                else if ((this._flags & BarCodeDrawFlags.AddOnTextAtBottom) != 0)
                 {
                     this._iAddonBottomGapForText = this._iBottomGapForText;
                     if (this._barcode._acMsg != null)
@@ -347,9 +347,9 @@ namespace BraraTia.BarCode
                     this._iAddonBottomGap = this._iLongBarBottomGap;
                 }
             }
-            else if ((this._flags & BarCodeDrawFlags.HideMainText) != (BarCodeDrawFlags)0L)
+            else if ((this._flags & BarCodeDrawFlags.HideMainText) != 0)
             {
-                if ((this._flags & BarCodeDrawFlags.HideAddOnText) != (BarCodeDrawFlags)0L)
+                if ((this._flags & BarCodeDrawFlags.HideAddOnText) != 0)
                 {
                     this._iAddonBottomGap = bottomMargin;
                     this._iAddonTopGap = topMargin;
@@ -357,7 +357,7 @@ namespace BraraTia.BarCode
                     this._iShortBarBottomGap = bottomMargin;
                     this._iTopGap = topMargin;
                 }
-                else if ((this._flags & BarCodeDrawFlags.AddOnTextAtBottom) != (BarCodeDrawFlags)0L)
+                else if ((this._flags & BarCodeDrawFlags.AddOnTextAtBottom) != 0)
                 {
                     this._iAddonBottomGapForText = bottomMargin;
                     this._iAddonBottomGap = (this._iAddonBottomGapForText + this._fm.tmHeight) - this._barcode._raiseBottomTextBy;
@@ -377,9 +377,9 @@ namespace BraraTia.BarCode
                     this._iTopGap = this._iAddonTopGapForText;
                 }
             }
-            else if ((this._flags & BarCodeDrawFlags.MainTextAtTop) != (BarCodeDrawFlags)0L)
+            else if ((this._flags & BarCodeDrawFlags.MainTextAtTop) != 0)
             {
-                if ((this._flags & BarCodeDrawFlags.HideAddOnText) != (BarCodeDrawFlags)0L)
+                if ((this._flags & BarCodeDrawFlags.HideAddOnText) != 0)
                 {
                     this._iTopGapForText = topMargin;
                     this._iTopGap = (this._iTopGapForText + this._fm.tmHeight) - this._barcode._lowerTopTextBy;
@@ -388,7 +388,7 @@ namespace BraraTia.BarCode
                     this._iAddonBottomGap = this._iLongBarBottomGap;
                     this._iAddonTopGap = this._iTopGap;
                 }
-                else if ((this._flags & BarCodeDrawFlags.AddOnTextAtBottom) != (BarCodeDrawFlags)0L)
+                else if ((this._flags & BarCodeDrawFlags.AddOnTextAtBottom) != 0)
                 {
                     this._iAddonBottomGapForText = bottomMargin;
                     this._iAddonBottomGap = (this._iAddonBottomGapForText + this._fm.tmHeight) - this._barcode._raiseBottomTextBy;
@@ -413,7 +413,7 @@ namespace BraraTia.BarCode
             else
             {
                 this._flags |= BarCodeDrawFlags.MainTextAtBottom;
-                if ((this._flags & BarCodeDrawFlags.HideAddOnText) != (BarCodeDrawFlags)0L)
+                if ((this._flags & BarCodeDrawFlags.HideAddOnText) != 0)
                 {
                     this._iBottomGapForText = bottomMargin;
                     this._iLongBarBottomGap = (this._iBottomGapForText + this._fm.tmHeight) - this._barcode._raiseBottomTextBy;
@@ -422,7 +422,7 @@ namespace BraraTia.BarCode
                     this._iAddonTopGap = this._iTopGap;
                     this._iAddonBottomGap = this._iLongBarBottomGap;
                 }
-                else if ((this._flags & BarCodeDrawFlags.AddOnTextAtBottom) != (BarCodeDrawFlags)0L)
+                else if ((this._flags & BarCodeDrawFlags.AddOnTextAtBottom) != 0)
                 {
                     this._iBottomGapForText = bottomMargin;
                     this._iLongBarBottomGap = (this._iBottomGapForText + this._fm.tmHeight) - this._barcode._raiseBottomTextBy;
@@ -453,15 +453,15 @@ namespace BraraTia.BarCode
             this.PrepareDC();
             this.CalcPositions();
             Region clip = null;
-            if (((this._flags & BarCodeDrawFlags.Clip) != (BarCodeDrawFlags)0L) && ((this._flags & BarCodeDrawFlags.CalculateSizeOnly) == (BarCodeDrawFlags)0L))
+            if (((this._flags & BarCodeDrawFlags.Clip) != 0) && ((this._flags & BarCodeDrawFlags.CalculateSizeOnly) == 0))
             {
                 clip = this._g.Clip;
                 this._g.IntersectClip(this._rectOrig);
             }
             this.DrawBars();
-            if (((this._flags & BarCodeDrawFlags.CalculateSizeOnly) == (BarCodeDrawFlags)0L) && ((this._flags & BarCodeDrawFlags.DrawBackgroundOnly) == (BarCodeDrawFlags)0L))
+            if (((this._flags & BarCodeDrawFlags.CalculateSizeOnly) == 0) && ((this._flags & BarCodeDrawFlags.DrawBackgroundOnly) == 0))
             {
-                if ((this._flags & BarCodeDrawFlags.DrawTextOnly) != (BarCodeDrawFlags)0L)
+                if ((this._flags & BarCodeDrawFlags.DrawTextOnly) != 0)
                 {
                     this.DrawTextOnly(textOnlyString);
                 }
@@ -519,10 +519,10 @@ namespace BraraTia.BarCode
             int lastBarX = 0;
             RectangleF barRect = new RectangleF(0f, 0f, 0f, 0f);
             uint symbolStyle = this._barcode._symbol.GetStyle();
-            if (((this._brushBack != null) && ((this._flags & BarCodeDrawFlags.CalculateSizeOnly) == (BarCodeDrawFlags)0L)) && ((this._flags & BarCodeDrawFlags.NoDrawBackground) == (BarCodeDrawFlags)0L))
+            if (((this._brushBack != null) && ((this._flags & BarCodeDrawFlags.CalculateSizeOnly) == 0)) && ((this._flags & BarCodeDrawFlags.NoDrawBackground) == 0))
             {
                 this._g.FillRectangle(this._brushBack, this._vrcActualRect);
-                if ((this._flags & BarCodeDrawFlags.PaintWholeRect) != (BarCodeDrawFlags)0L)
+                if ((this._flags & BarCodeDrawFlags.PaintWholeRect) != 0)
                 {
                     this._g.FillRectangle(this._brushBack, this._rectOrig);
                 }
@@ -541,7 +541,7 @@ namespace BraraTia.BarCode
             this._nShortBarEnd1 = -1f;
             this._nShortBarStart2 = -1f;
             this._nShortBarEnd2 = -1f;
-            BarCodeBarStyles lastPrintedBarStyle = (BarCodeBarStyles)0;
+            BarCodeBarStyles lastPrintedBarStyle = 0;
             BarEnumerator enumerator = this._barcode.EnumerateBars(1);
             while (enumerator.MoveNext())
             {
@@ -551,12 +551,12 @@ namespace BraraTia.BarCode
                 int x = current.X;
                 int width = current.Width;
                 BarCodeBarStyles style = current.Style;
-                if ((style & BarCodeBarStyles.AddOnBar) != (BarCodeBarStyles)0)
+                if ((style & BarCodeBarStyles.AddOnBar) != 0)
                 {
                     topGap = this._iAddonTopGap;
                     bottomGap = this._iAddonBottomGap;
                 }
-                else if ((style & BarCodeBarStyles.LongBar) != (BarCodeBarStyles)0)
+                else if ((style & BarCodeBarStyles.LongBar) != 0)
                 {
                     topGap = this._iTopGap;
                     bottomGap = this._iLongBarBottomGap;
@@ -575,7 +575,7 @@ namespace BraraTia.BarCode
                     if (this._barcode._type == BarCodeType.POSTNET)
                     {
                         float shortPart = (barRect.Height * 4f) / 7f;
-                        if ((style & BarCodeBarStyles.LongBar) == (BarCodeBarStyles)0)
+                        if ((style & BarCodeBarStyles.LongBar) == 0)
                         {
                             barRect.Y += shortPart;
                             barRect.Height -= shortPart;
@@ -584,14 +584,14 @@ namespace BraraTia.BarCode
                     else if (this._barcode._type == BarCodeType.ROYALMAIL)
                     {
                         float partHeight = (barRect.Height * 8f) / 21f;
-                        if ((style & BarCodeBarStyles.LongBar) == (BarCodeBarStyles)0)
+                        if ((style & BarCodeBarStyles.LongBar) == 0)
                         {
-                            if ((style & BarCodeBarStyles.LowerBar) != (BarCodeBarStyles)0)
+                            if ((style & BarCodeBarStyles.LowerBar) != 0)
                             {
                                 barRect.Y += partHeight;
                                 barRect.Height -= partHeight;
                             }
-                            else if ((style & BarCodeBarStyles.HigherBar) != (BarCodeBarStyles)0)
+                            else if ((style & BarCodeBarStyles.HigherBar) != 0)
                             {
                                 barRect.Height -= partHeight;
                             }
@@ -607,19 +607,19 @@ namespace BraraTia.BarCode
                 {
                     this._nMainBarStart = x;
                 }
-                if ((style & BarCodeBarStyles.AddOnBar) == (BarCodeBarStyles)0)
+                if ((style & BarCodeBarStyles.AddOnBar) == 0)
                 {
                     this._nMainBarEnd = x + width;
                 }
-                if (((style & BarCodeBarStyles.AddOnBar) != (BarCodeBarStyles)0) && (this._nAddOnStart == -1f))
+                if (((style & BarCodeBarStyles.AddOnBar) != 0) && (this._nAddOnStart == -1f))
                 {
                     this._nAddOnStart = x;
                 }
-                if ((style & BarCodeBarStyles.AddOnBar) != (BarCodeBarStyles)0)
+                if ((style & BarCodeBarStyles.AddOnBar) != 0)
                 {
                     this._nAddOnEnd = x + width;
                 }
-                if (((lastPrintedBarStyle & BarCodeBarStyles.LongBar) != (BarCodeBarStyles)0) && ((style & BarCodeBarStyles.LongBar) == (BarCodeBarStyles)0))
+                if (((lastPrintedBarStyle & BarCodeBarStyles.LongBar) != 0) && ((style & BarCodeBarStyles.LongBar) == 0))
                 {
                     if ((this._nLongBarStart1 != -1f) && (this._nLongBarEnd1 == -1f))
                     {
@@ -642,7 +642,7 @@ namespace BraraTia.BarCode
                         this._nShortBarStart2 = lastBarX + lastBarWidth;
                     }
                 }
-                else if (((lastPrintedBarStyle & BarCodeBarStyles.LongBar) == (BarCodeBarStyles)0) && ((style & BarCodeBarStyles.LongBar) != (BarCodeBarStyles)0))
+                else if (((lastPrintedBarStyle & BarCodeBarStyles.LongBar) == 0) && ((style & BarCodeBarStyles.LongBar) != 0))
                 {
                     if ((this._nShortBarStart1 != -1f) && (this._nShortBarEnd1 == -1f))
                     {
@@ -668,7 +668,7 @@ namespace BraraTia.BarCode
                 lastPrintedBarStyle = style;
                 lastBarX = x;
                 lastBarWidth = width;
-                if ((((((this._flags & BarCodeDrawFlags.CalculateSizeOnly) == (BarCodeDrawFlags)0L) && ((this._flags & BarCodeDrawFlags.DrawTextOnly) == (BarCodeDrawFlags)0L)) && ((this._flags & BarCodeDrawFlags.DrawBackgroundOnly) == (BarCodeDrawFlags)0L)) && ((topGap + bottomGap) < this._vrcActualRect2.Width)))
+                if ((((((this._flags & BarCodeDrawFlags.CalculateSizeOnly) == 0) && ((this._flags & BarCodeDrawFlags.DrawTextOnly) == 0)) && ((this._flags & BarCodeDrawFlags.DrawBackgroundOnly) == 0)) && ((topGap + bottomGap) < this._vrcActualRect2.Width)))
                 {
                     this._g.FillRectangle(this._brushText, barRect);
                 }
@@ -708,11 +708,11 @@ namespace BraraTia.BarCode
             {
                 this._flags |= BarCodeDrawFlags.HideMainText;
             }
-            if ((this._flags & BarCodeDrawFlags.AddOnTextAtTop) != (BarCodeDrawFlags)0L)
+            if ((this._flags & BarCodeDrawFlags.AddOnTextAtTop) != 0)
             {
                 this._flags &= ~BarCodeDrawFlags.AddOnTextAtBottom;
             }
-            if ((this._flags & BarCodeDrawFlags.MainTextAtBottom) != (BarCodeDrawFlags)0L)
+            if ((this._flags & BarCodeDrawFlags.MainTextAtBottom) != 0)
             {
                 this._flags &= ~BarCodeDrawFlags.MainTextAtTop;
             }
@@ -748,11 +748,11 @@ namespace BraraTia.BarCode
             char[] addOnCaption = this.GetAddOnCaption();
             if (addOnCaption != null)
             {
-                if ((this._flags & BarCodeDrawFlags.HideAddOnText) == (BarCodeDrawFlags)0L)
+                if ((this._flags & BarCodeDrawFlags.HideAddOnText) == 0)
                 {
                     barRect.X = this._nAddOnStart;
                     barRect.Width = this._nAddOnEnd - barRect.X;
-                    if ((this._flags & BarCodeDrawFlags.AddOnTextAtTop) != (BarCodeDrawFlags)0L)
+                    if ((this._flags & BarCodeDrawFlags.AddOnTextAtTop) != 0)
                     {
                         barRect.Y = this._vrcActualRect2.Y + ((this._vyd > 0f) ? this._iAddonTopGapForText : -this._iAddonTopGapForText);
                         barRect.Height = (this._vrcActualRect2.Y - barRect.Y) + ((this._vyd > 0f) ? this._iAddonTopGap : -this._iAddonTopGap);
@@ -764,7 +764,7 @@ namespace BraraTia.BarCode
                     }
                     float textX;
                     float textY;
-                    if ((this._flags & BarCodeDrawFlags.NoStretchText) != (BarCodeDrawFlags)0L)
+                    if ((this._flags & BarCodeDrawFlags.NoStretchText) != 0)
                     {
                         textX = barRect.X + (barRect.Width / 2f);
                         textY = barRect.Y;
@@ -782,13 +782,13 @@ namespace BraraTia.BarCode
                 }
             }
             char[] caption = this.GetCaption();
-            if ((this._flags & BarCodeDrawFlags.HideMainText) == (BarCodeDrawFlags)0L)
+            if ((this._flags & BarCodeDrawFlags.HideMainText) == 0)
             {
-                if ((((symbolStyle & BarCodeSpec.BCS_2BARHEIGHTS) == 0) || ((this._flags & BarCodeDrawFlags.UniBarHeight) != (BarCodeDrawFlags)0L)) || (((this._flags & BarCodeDrawFlags.MainTextAtTop) != (BarCodeDrawFlags)0L) || (this._barcode._acMsg != null)))
+                if ((((symbolStyle & BarCodeSpec.BCS_2BARHEIGHTS) == 0) || ((this._flags & BarCodeDrawFlags.UniBarHeight) != 0)) || (((this._flags & BarCodeDrawFlags.MainTextAtTop) != 0) || (this._barcode._acMsg != null)))
                 {
                     barRect.X = this._nMainBarStart;
                     barRect.Width = this._nMainBarEnd - barRect.X;
-                    if ((this._flags & BarCodeDrawFlags.MainTextAtTop) != (BarCodeDrawFlags)0L)
+                    if ((this._flags & BarCodeDrawFlags.MainTextAtTop) != 0)
                     {
                         barRect.Y = this._vrcActualRect2.Y + this._iTopGapForText;
                         barRect.Height = (this._vrcActualRect2.Y - barRect.Y) + this._iTopGap;
@@ -800,7 +800,7 @@ namespace BraraTia.BarCode
                     }
                     float textX;
                     float textY;
-                    if ((this._flags & BarCodeDrawFlags.NoStretchText) != (BarCodeDrawFlags)0L)
+                    if ((this._flags & BarCodeDrawFlags.NoStretchText) != 0)
                     {
                         textX = barRect.X + (barRect.Width / 2f);
                         textY = barRect.Y;
@@ -1034,7 +1034,7 @@ namespace BraraTia.BarCode
                 case BarCodeType.UPCA_5:
                 case BarCodeType.UPCE_2:
                 case BarCodeType.UPCE_5:
-                    if (((this._flags & BarCodeDrawFlags.NoUpcSmallFont) == (BarCodeDrawFlags)0L) && ((this._flags & BarCodeDrawFlags.HideMainText) == (BarCodeDrawFlags)0L))
+                    if (((this._flags & BarCodeDrawFlags.NoUpcSmallFont) == 0) && ((this._flags & BarCodeDrawFlags.HideMainText) == 0))
                     {
                         flag = true;
                     }

@@ -108,12 +108,12 @@ namespace BraraTia.BarCode
 
                     if ((bdStyle & BarCodeSpec.BCS_CASESENSITIVE) != 0)
                     {
-                        if (data[i] == ((char)((int)bdCharset[0][5 + j]._BCGETCHARCODE())))
+                        if (data[i] == bdCharset[0][5 + j]._BCGETCHARCODE())
                             break;
                     }
                     else
                     {
-                        if (char.ToUpper(data[i]) == char.ToUpper((char)bdCharset[0][5 + j]._BCGETCHARCODE()))
+                        if (char.ToUpper(data[i]) == char.ToUpper(bdCharset[0][5 + j]._BCGETCHARCODE()))
                             break;
                     }
 					j++;

@@ -85,7 +85,7 @@ namespace BraraTia.BarCode
                 for (i = _iBarInd; i >= 0; i--) {
                     uint uStripe = _bars.GetCharDef().BCGETSTRIPE(i);
                     if (CharDef.BCSTRIPEISBAR(uStripe)) {
-                        iWth = (int)CharDef.BCSTRIPEWTHIND(uStripe);
+                        iWth = CharDef.BCSTRIPEWTHIND(uStripe);
                         if (iStartWth == -1)
                             iStartWth = _nmWth;
                         if ((uStyle & (uint)BarCodeStyles.OneWidthManyHeights) != 0)
@@ -123,7 +123,7 @@ namespace BraraTia.BarCode
                                     uBarStyle |= (uint)BarCodeBarStyles.LongBar;
                             }
                         }
-                        BarCodeBarStyles st = (BarCodeBarStyles)0;
+                        BarCodeBarStyles st = 0;
                         if ((uBarStyle & (uint)BarCodeBarStyles.AddOnBar) != 0) {
                             st |= BarCodeBarStyles.AddOnBar;
                         }

@@ -7,7 +7,7 @@ namespace BraraTia.BarCode
 		
 		public CharDef()
 		{
-			bcCharCode = (char) '\x0000';
+			bcCharCode = '\x0000';
 			bcStripes = 0;
 		}
 		
@@ -35,13 +35,13 @@ namespace BraraTia.BarCode
 		
 		public void _BCSETSTRIPE(int ind, uint uStripe)
 		{
-			bcStripes = (uint) ((((bcCharCode & 128) != 0) ? (bcStripes & ~((uint) 7 << (ind * 3 & 31))) | uStripe << (ind * 3 & 31) : (bcStripes & ~((uint) 3 << (ind * 2 & 31))) | uStripe << (ind * 2 & 31)));
+			bcStripes = ((bcCharCode & 128) != 0) ? (bcStripes & ~((uint) 7 << (ind * 3 & 31))) | uStripe << (ind * 3 & 31) : (bcStripes & ~((uint) 3 << (ind * 2 & 31))) | uStripe << (ind * 2 & 31);
 		}
 		
 		// this is a static method
 		public static uint _BCTURNSTRIPETOSPACE(uint uStripe)
 		{
-			return (uint) (uStripe & 4294967294u);
+			return uStripe & 4294967294u;
 		}
 		
 		public  int BCGETNUMSTRIPE()
@@ -62,13 +62,13 @@ namespace BraraTia.BarCode
 		// this is a static method
 		public static bool BCSTRIPEISBAR(uint uStripe)
 		{
-			return !((((((int) uStripe & 1)))) == 0);
+			return (uStripe & 1) != 0;
 		}
 		
 		// this is a static method
 		public static int BCSTRIPEWTHIND(uint uStripe)
 		{
-			return (int) ((uStripe >> 1));
+			return (int) (uStripe >> 1);
 		}
 		
 		public void CopyFrom(CharDef charDef)

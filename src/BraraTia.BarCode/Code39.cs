@@ -121,7 +121,7 @@ namespace BraraTia.BarCode
 				if (c >= 'a' && c <= 'z')
 					return aaABC[0][c - 'a' + 15];
 				for (int i = 41; i < 49; i++)
-					if (((((int) aaABC[0][i]._BCGETCHARCODE()))) == c)
+					if (aaABC[0][i]._BCGETCHARCODE() == c)
 						return aaABC[0][i];
 			}
 			return null;

@@ -132,7 +132,7 @@ namespace BraraTia.BarCode
 				first=(((first2sel & 1)==0)? 0 : 1);
 
 
-			i=(int)text[ind]-'0'+5;
+			i=text[ind]-'0'+5;
 			return aaABC[first][i];
 		}
 		public static CharDef s_CalcAdd5CharDef(CharDef[][] aaABC,byte[] aCharsetSel,char[] text,int ind)
