@@ -952,8 +952,8 @@ namespace BraraTia.BarCode
         {
             FontFamily family = font.FontFamily;
             FontStyle style = font.Style;
-            float num = font.GetHeight(this._g) / family.GetLineSpacing(style);
-            return new FontMetric(family.GetCellAscent(style), family.GetCellDescent(style), family.GetEmHeight(style), family.GetLineSpacing(style), num);
+            float scale = font.GetHeight(this._g) / family.GetLineSpacing(style);
+            return new FontMetric(family.GetCellAscent(style), family.GetCellDescent(style), family.GetEmHeight(style), family.GetLineSpacing(style), scale);
         }
 
         private void PrepareCopyright()
@@ -1025,7 +1025,7 @@ namespace BraraTia.BarCode
                 this._fontNormal = this._fontOld;
             }
             this._fm = this.GetFontMetric(this._fontNormal, this._g);
-            bool flag = false;
+            bool useSmallFont = false;
             switch (this._barcode._type)
             {
                 case BarCodeType.UPCA:
@@ -1036,11 +1036,11 @@ namespace BraraTia.BarCode
                 case BarCodeType.UPCE_5:
                     if (((this._flags & BarCodeDrawFlags.NoUpcSmallFont) == 0) && ((this._flags & BarCodeDrawFlags.HideMainText) == 0))
                     {
-                        flag = true;
+                        useSmallFont = true;
                     }
                     break;
             }
-            if (flag)
+            if (useSmallFont)
             {
                 this._UPCSmallFont = new Font(fontFamily, (this._fontNormal.Size * 8f) / 10f, this._fontNormal.Style, this._fontNormal.Unit);
                 this._fmUPCSmall = this.GetFontMetric(this._UPCSmallFont, this._g);

@@ -131,21 +131,21 @@ namespace BraraTia.BarCode
 					if ((cc == xCC && ch != data[bdTextLen - 1]))
 						return null;
 					ret = new char[xCC];
-					int j_6_ = 0;
-					while (j_6_ < ret.Length - 1)
+					int j = 0;
+					while (j < ret.Length - 1)
 					{
-						ret[j_6_] = data[j_6_];
-						j_6_++;
+						ret[j] = data[j];
+						j++;
 					}
-					ret[j_6_] = ch;
+					ret[j] = ch;
 				}
 				else
 				{
 					if (cc != xCC)
 						return null;
 					ret = new char[cc];
-					for (int i_0_ = 0; i_0_ < ret.Length; i_0_++)
-						ret[i_0_] = data[i_0_];
+					for (int i = 0; i < ret.Length; i++)
+						ret[i] = data[i];
 				}
 			}
 			else if ((bdStyle & BarCodeSpec.BCS_INTERLEAVED) != 0)
@@ -155,19 +155,19 @@ namespace BraraTia.BarCode
 					char ch = CalcCheckChar(data, (cc % 2 == 0?cc - 1:cc));
 					if ((cc % 2 == 0) && (ch != data[cc - 1]))
 						return null;
-					int i_1_ = (cc % 2 == 0?cc:cc + 1);
-					ret = new char[i_1_];
-					for (int i_2_ = 0; i_2_ < cc; i_2_++)
-						ret[i_2_] = data[i_2_];
-					ret[i_1_ - 1] = ch;
+					int len = (cc % 2 == 0?cc:cc + 1);
+					ret = new char[len];
+					for (int i = 0; i < cc; i++)
+						ret[i] = data[i];
+					ret[len - 1] = ch;
 				}
 				else
 				{
 					if (cc % 2 != 0)
 						return null;
 					ret = new char[cc];
-					for (int i_3_ = 0; i_3_ < ret.Length; i_3_++)
-						ret[i_3_] = data[i_3_];
+					for (int i = 0; i < ret.Length; i++)
+						ret[i] = data[i];
 				}
 			}
 			else
@@ -178,8 +178,8 @@ namespace BraraTia.BarCode
 				if ((bdStyle & BarCodeSpec.BCS_2CHECKCHARS) != 0)
 					dwCCC++;
 				ret = new char[dwCCC];
-				for (int i_4_ = 0; i_4_ < cc; i_4_++)
-					ret[i_4_] = data[i_4_];
+				for (int i = 0; i < cc; i++)
+					ret[i] = data[i];
 				if ((bdStyle & BarCodeSpec.BCS_CHECKCHAR) != 0)
 					ret[cc] = CalcCheckChar(data, cc);
 				if ((bdStyle & BarCodeSpec.BCS_2CHECKCHARS) != 0)

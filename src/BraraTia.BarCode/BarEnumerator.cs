@@ -8,11 +8,11 @@ namespace BraraTia.BarCode
         internal int x;
         internal int width;
         internal BarCodeBarStyles style;
-        internal Bar(int offset, int width1, BarCodeBarStyles style1)
+        internal Bar(int offset, int width, BarCodeBarStyles style)
         {
             x = offset;
-            width = width1;
-            style = style1;
+            this.width = width;
+            this.style = style;
         }
         public BarCodeBarStyles Style { get { return style; } }
         public int Width { get { return width; } }

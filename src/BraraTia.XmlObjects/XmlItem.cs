@@ -229,15 +229,15 @@ namespace BraraTia.XmlObjects
                     else
                     {
                         // a node written before values were escaped holds its XML as elements
-                        string regexString = (childNode.FirstChild is XmlElement ? childNode.InnerXml : childNode.InnerText).Trim();
-                        if (regexString.StartsWith("Object:"))
+                        string nodeText = (childNode.FirstChild is XmlElement ? childNode.InnerXml : childNode.InnerText).Trim();
+                        if (nodeText.StartsWith("Object:"))
                         {
-                            fieldProperObj = SerializeHelper.DecodeToObject(regexString, new ExpectedTypeBinder(fieldProperType));
+                            fieldProperObj = SerializeHelper.DecodeToObject(nodeText, new ExpectedTypeBinder(fieldProperType));
                             itemType.SetValue(itemPropertyName, fieldProperObj);
                         }
                         else
                         {
-                            itemType.SetValue(itemPropertyName, regexString);
+                            itemType.SetValue(itemPropertyName, nodeText);
                         }
                     }
                     #endregion
