@@ -112,11 +112,9 @@ namespace BraraTia.BarCode
             else
             {
                 RectangleF rectangle2 = new RectangleF(this._rectOrig.Location, this._rectOrig.Size);
-                PointF[] corners = new PointF[] { 
+                PointF[] destPoints = new PointF[] { 
                     new PointF(rectangle2.Left, rectangle2.Top), new PointF(rectangle2.Right, rectangle2.Top), new PointF(rectangle2.Right, rectangle2.Bottom), new PointF(rectangle2.Left, rectangle2.Bottom)
                  };
-                PointF[] sourcePoints = corners;
-                PointF[] destPoints = (PointF[])sourcePoints.Clone();
                 this._g.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, destPoints);
                 for (int m = 0; m < 4; m++)
                 {
@@ -128,10 +126,9 @@ namespace BraraTia.BarCode
                 {
                     int unitsPerModule;
                     int deltaX = (int)((destPoints[1].X - destPoints[0].X) + 0.5f);
-                    int span = deltaX;
-                    if ((unitsPerModule = span / this._iModuleNum) == 0)
+                    if ((unitsPerModule = deltaX / this._iModuleNum) == 0)
                     {
-                        if (span >= 0)
+                        if (deltaX >= 0)
                         {
                             unitsPerModule = 1;
                         }
@@ -160,10 +157,9 @@ namespace BraraTia.BarCode
                     int alignedSpan;
                     int unitsPerModule;
                     int deltaY = (int)((destPoints[1].Y - destPoints[0].Y) + 0.5f);
-                    int span = (int)((destPoints[1].Y - destPoints[0].Y) + 0.5f);
-                    if ((unitsPerModule = span / this._iModuleNum) == 0)
+                    if ((unitsPerModule = deltaY / this._iModuleNum) == 0)
                     {
-                        if (span >= 0)
+                        if (deltaY >= 0)
                         {
                             unitsPerModule = 1;
                         }
