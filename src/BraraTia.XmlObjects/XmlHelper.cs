@@ -51,7 +51,7 @@ namespace BraraTia.XmlObjects
                 }
                 else
                 {
-                    for (int i = 0; i < node.ChildNodes.Count; i++)
+                    for (int i = node.ChildNodes.Count - 1; i >= 0; i--)
                     {
                         nodeStack.Push(node.ChildNodes[i]);
                     }
@@ -191,7 +191,7 @@ namespace BraraTia.XmlObjects
             XmlDocument xNode = new XmlDocument();
             xNode.XmlResolver = null;
             xNode.LoadXml(sXml);
-            return xNode.FirstChild;
+            return xNode.DocumentElement;
         }
 
         /// <summary>

@@ -188,6 +188,7 @@ namespace BraraTia.BarCode.Tests
             Assert.Equal("B1", XmlHelper.GetChildNode(parts, "part").Attributes["Code"].Value);
             Assert.Null(XmlHelper.GetChildNode(parts, "None"));
             Assert.Null(XmlHelper.GetNode(xml, "None"));
+            Assert.Equal("1", XmlHelper.GetNode("<r><a><x>1</x></a><b><x>2</x></b></r>", "x").InnerText);
             Assert.Equal("handle with care &amp; &lt;tape&gt;", XmlHelper.GetInnerValue(xml, "Note"));
             Assert.Equal("", XmlHelper.GetInnerValue(xml, "None"));
             Assert.Contains(Environment.NewLine + "  <part", XmlHelper.FormalXml(xml));
@@ -196,6 +197,8 @@ namespace BraraTia.BarCode.Tests
             File.WriteAllText(file, xml);
             XmlDocument doc = XmlHelper.ReplaceNode(file, "Note", "<Note>replaced</Note>");
             Assert.Equal("replaced", XmlHelper.GetNode(doc, "Note").InnerText);
+            doc = XmlHelper.ReplaceNode(file, "Note", "<?xml version=\"1.0\"?><!-- new --><Note>declared</Note>");
+            Assert.Equal("declared", XmlHelper.GetNode(doc, "Note").InnerText);
             Assert.Null(XmlHelper.ReplaceNode(file, "none", "<x />"));
         }
 
