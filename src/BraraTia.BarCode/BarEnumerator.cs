@@ -155,6 +155,7 @@ namespace BraraTia.BarCode
         }
 
         public void Reset() {
+            _bcenum = _symbol.EnumerateBars();
             _bEnumStart = true;
             _currentValid = false;
         }
@@ -206,7 +207,7 @@ namespace BraraTia.BarCode
                 }
 
                 if ((!_bInAddOn && (_spec.bdStyle & (uint)BarCodeStyles.Continuous) == 0) ||
-                        (_spec.bdStyle2 & (uint)BarCodeStyles.Continuous) == 0) {
+                        (_bInAddOn && (_spec.bdStyle2 & (uint)BarCodeStyles.Continuous) == 0)) {
                     // Character-space if it's not the first character.
                     if (_cPrevChars > 0 || _bPrevSpecialChar)
                         _nmPrev += _spec.bdInterCharExt;
@@ -339,8 +340,8 @@ namespace BraraTia.BarCode
                             charDef2 = _spec.CalcCharDef(_spec.bdCharset, _spec.bdCharsetSel, _acText, _cPrevChars + 1);
                         }
                         else {
-                            charDef1 = _spec.CalcCharDef2(_spec.bdCharset, _spec.bdCharsetSel2, _acText2, _cPrevChars);
-                            charDef2 = _spec.CalcCharDef2(_spec.bdCharset, _spec.bdCharsetSel2, _acText2, _cPrevChars + 1);
+                            charDef1 = _spec.CalcCharDef2(_spec.bdCharset2, _spec.bdCharsetSel2, _acText2, _cPrevChars);
+                            charDef2 = _spec.CalcCharDef2(_spec.bdCharset2, _spec.bdCharsetSel2, _acText2, _cPrevChars + 1);
                         }
                         charDef.SetCharCode(charDef1.GetCharCode());
                         charDef._BCSETNUMSTRIPE(_spec.bdCharBitNum * 2);

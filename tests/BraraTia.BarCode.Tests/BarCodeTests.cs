@@ -168,6 +168,14 @@ namespace BraraTia.BarCode.Tests
             Assert.Equal(BarCodeBarStyles.LongBar, bars[29].Style);
             Assert.Equal(BarCodeBarStyles.AddOnBar, bars[30].Style);
             Assert.Equal((11 + 95 + 8) * 2, bars[30].X);
+
+            BarEnumerator again = barcode.EnumerateBars(2);
+            while (again.MoveNext()) ;
+            again.Reset();
+            int count = 0;
+            while (again.MoveNext())
+                Assert.Equal(bars[count++], (Bar)again.Current);
+            Assert.Equal(bars.Count, count);
         }
 
         [Fact]
@@ -211,6 +219,12 @@ namespace BraraTia.BarCode.Tests
             Assert.Equal(modules + 7 + 4 - 3 * 3, barcode.ModuleCount);
             Assert.True(Bars(barcode, 1).TrueForAll(b => b.Width <= 2));
             Assert.Throws<IndexOutOfRangeException>(() => barcode.BarTypeWidths[2]);
+
+            BarCode continuous = new BarCode(BarCodeType.CODE128B);	// no inter-character space in a continuous symbology
+            continuous.Data = "Hello";
+            modules = continuous.ModuleCount;
+            continuous.InterCharSpace = 3;
+            Assert.Equal(modules, continuous.ModuleCount);
         }
 
         [Theory]
