@@ -299,6 +299,7 @@ namespace BraraTia.BarCode
 				// update matrix
 				saveMatrix.RotateAt(angle, rotCenter);
 				g.Transform = saveMatrix;
+				saveMatrix.Dispose();
 
 				// get the 4 corners in their new location
 				PointF [] rotRect = new PointF [] 
@@ -313,6 +314,7 @@ namespace BraraTia.BarCode
 				System.Drawing.Drawing2D.Matrix drawMatrix = new System.Drawing.Drawing2D.Matrix();
 				drawMatrix.RotateAt(angle, rotCenter);
 				drawMatrix.TransformPoints(rotRect);
+				drawMatrix.Dispose();
 
 				// obtain a bounding box
 				// we have to figure out which points/lines are what, to get the correct sides to make the bounding box
@@ -376,7 +378,7 @@ namespace BraraTia.BarCode
 
 		~BarCode ()
 		{
-			Dispose ();
+			Dispose (false);
 		}
 
 		[Description("Gets the actual add-on barcode data corresponding to the add-on barcode image.")]
@@ -653,7 +655,7 @@ namespace BraraTia.BarCode
 			if (format == ImageFormat.Gif) return "image/gif";
 			if (format == ImageFormat.Png) return "image/png";
 			if (format == ImageFormat.Jpeg) return "image/jpeg";
-			if (format == ImageFormat.Tiff) return "image/tif";
+			if (format == ImageFormat.Tiff) return "image/tiff";
 			if (format == ImageFormat.Bmp) return "image/bmp";
 			return null;
 		}
@@ -663,17 +665,25 @@ namespace BraraTia.BarCode
 		{
 			Image img = PrepareImage (barcodeWidth, barcodeHeight, isBarWidth, transparent, textOnly);
 
-			if (os != null)
+			try
 			{
-				if (imageFormat == ImageFormat.Jpeg)
+				if (os != null)
 				{
-					img.Save (os, imageFormat);
+					if (imageFormat == ImageFormat.Jpeg)
+					{
+						img.Save (os, imageFormat);
+					}
+					else
+					{
+						// encoded in memory first: these encoders seek, and an output stream such as an HTTP response cannot
+						MemoryStream ms = new MemoryStream ();
+						img.Save (ms, imageFormat);
+						ms.WriteTo (os);
+					}
 				}
-				else
-				{
-					img.Save (os, imageFormat);
-				}
-				
+			}
+			finally
+			{
 				img.Dispose();
 			}
 		}
@@ -1093,7 +1103,7 @@ namespace BraraTia.BarCode
 		}
 
 		[Description("Specifies the background color of the barcode image."), 
-		Category("Appearance"), DefaultValue("White")]
+		Category("Appearance"), DefaultValue(typeof(Color), "White")]
 		public Color BackColor
 		{
 			get
@@ -1286,7 +1296,7 @@ namespace BraraTia.BarCode
 		}
 		
 		[Description("Specifies the font to use to draw the barcode caption."), 
-		Category("Appearance"), DefaultValue("Arial; 9pt")]
+		Category("Appearance"), DefaultValue(typeof(Font), "Arial, 9pt")]
 		public Font Font
 		{
 			get
@@ -1304,7 +1314,7 @@ namespace BraraTia.BarCode
 		}
 
 		[Description("Specifies the color of the barcode bars and caption(s)."), 
-		Category("Appearance"), DefaultValue("Black")]
+		Category("Appearance"), DefaultValue(typeof(Color), "Black")]
 		public Color ForeColor
 		{
 			get

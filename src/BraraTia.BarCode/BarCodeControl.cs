@@ -490,7 +490,7 @@ namespace BraraTia.BarCode
         [Description(
             "Specifies the background color of the barcode image.")]
         [Category("Appearance")]
-        [DefaultValue("White")]
+        [DefaultValue(typeof(Color), "White")]
         public override Color BackColor
         {
             get
@@ -667,7 +667,7 @@ namespace BraraTia.BarCode
         [Description(
             "Specifies the font to use to draw the barcode caption.")]
         [Category("Appearance")]
-        [DefaultValue("Arial; 9pt")]
+        [DefaultValue(typeof(Font), "Arial, 9pt")]
         public override Font Font
         {
             get
@@ -686,7 +686,7 @@ namespace BraraTia.BarCode
         [Description(
             "Specifies the color of the barcode bars and caption(s).")]
         [Category("Appearance")]
-        [DefaultValue("Black")]
+        [DefaultValue(typeof(Color), "Black")]
         public override Color ForeColor
         {
             get

@@ -573,7 +573,7 @@ namespace BraraTia.BarCode
         [
             Description("Specifies the background color of the barcode image."),
             Category("Appearance"),
-            DefaultValue("White")
+            DefaultValue(typeof(Color), "White")
         ]
         public override Color/*<%/catDoc=<doc><desc>/%>*/ BackColor/*<%/catDoc=</desc><remarks/><value/><seealso/></doc>/%>*/
         {
@@ -764,7 +764,7 @@ namespace BraraTia.BarCode
         [
             Description("Specifies the color of the barcode bars and caption(s)."),
             Category("Appearance"),
-            DefaultValue("Black")
+            DefaultValue(typeof(Color), "Black")
         ]
         public override Color/*<%/catDoc=<doc><desc>/%>*/ ForeColor/*<%/catDoc=</desc><remarks/><value/><seealso/></doc>/%>*/
         {

@@ -152,6 +152,10 @@ namespace BraraTia.BarCode.Tests
             byte[] image = _site.Get(Query(barcode, ImageFormat.Png), out contentType);
             Assert.Equal("image/png", contentType);
             AssertSamePixels(Local(barcode), new Bitmap(new MemoryStream(image)));
+
+            image = _site.Get(Query(barcode, ImageFormat.Tiff), out contentType);
+            Assert.Equal("image/tiff", contentType);
+            AssertSamePixels(Local(barcode), new Bitmap(new MemoryStream(image)));
         }
 
         [Fact]
