@@ -802,9 +802,10 @@ namespace BraraTia.BarCode
 		[Description("Generates a barcode image and saves it to a file.")]
 		public void SaveImage (ImageFormat imageType, int barcodeWidth, int barcodeHeight, bool isBarWidth, bool transparent, string textOnly, string pathFile)
 		{
-			FileStream st = File.Create (pathFile);
-			MakeImage (imageType, barcodeWidth, barcodeHeight, isBarWidth, transparent, textOnly, st);
-			st.Close();
+			using (FileStream st = File.Create (pathFile))
+			{
+				MakeImage (imageType, barcodeWidth, barcodeHeight, isBarWidth, transparent, textOnly, st);
+			}
 		}
 
 		internal void SetActualAddOnRectangle (float x, float y, float w, float h)
