@@ -675,7 +675,7 @@ namespace BraraTia.BarCode
 					}
 					else
 					{
-						// encoded in memory first: these encoders seek, and an output stream such as an HTTP response cannot
+						// encoded in memory first: these encoders may seek, and an output stream such as an HTTP response cannot
 						MemoryStream ms = new MemoryStream ();
 						img.Save (ms, imageFormat);
 						ms.WriteTo (os);
